@@ -1,0 +1,281 @@
+using System.Collections;
+using DG.Tweening;
+using UnityEngine;
+
+public class CraneController : VehicleController
+{
+	protected override void Start()
+	{
+		base.Start();
+		this.wheelVisauls = new Transform[]
+		{
+			this.wheelF1,
+			this.wheelF2
+		};
+	}
+
+	protected override void UpdateState(Vector3 inputDelta)
+	{
+		float num = this.acceleration * 40f;
+		this.inputHandler.SetActive(true);
+		this.localForwardSpeed = Mathf.MoveTowards(this.localForwardSpeed, this.handlingData.forwardSpeed + num, this.horsePower * Time.deltaTime);
+		this.localBackwardSpeed = Mathf.MoveTowards(this.localBackwardSpeed, this.handlingData.backwardSpeed + num, this.horsePower * Time.deltaTime);
+		float num2 = this.localForwardSpeed;
+		float num3 = this.localBackwardSpeed;
+		if (GameSessionController.Instance.CurrentGameMode != GameMode.finalMission)
+		{
+			float currentWeight = base.GetComponent<CraneModel>().currentWeight;
+			num2 = this.localForwardSpeed * Mathf.Pow(this.forwardSpeedRatio, currentWeight);
+			num3 = this.localBackwardSpeed * Mathf.Pow(this.backwardSpeedRatio, currentWeight);
+		}
+		this.onlyLocalSpeed = ((inputDelta.y <= 0f) ? num2 : num3);
+		float z = this.speedMaxCaterpillarRotateValue * Mathf.InverseLerp(0f, this.onlyLocalSpeed, Mathf.Abs(this.speed));
+		this.craneBody.localEulerAngles = new Vector3(0f, 0f, -z);
+		this.PreBreak();
+		if (!this.IsBreak)
+		{
+			this.drift = Mathf.MoveTowards(this.drift, this.MultiplyDurift, 8f * Time.deltaTime);
+		}
+		if (!this.PreBreakState)
+		{
+			this.StrongPowerState = false;
+		}
+		this.wheelVisual = ((inputDelta.y >= 0f) ? (this.wheelRotateAxis * this.wheelVisualRotateSide) : (this.wheelRotateAxis * -this.wheelVisualRotateSide));
+	}
+
+	protected override void Move(float speedInput, float slowDown)
+	{
+	}
+
+	protected override void Steer(Vector3 inputVector)
+	{
+	}
+
+	public override void SlowDown(float s)
+	{
+		if (this.PreBreakState)
+		{
+			return;
+		}
+		this.PreBreakState = true;
+		this.carBreakAnim = true;
+		Sequence sequence = DOTween.Sequence();
+		sequence.Append(this.trChild.DOLocalRotate(new Vector3(20f, 0f, 0f), 0.2f, RotateMode.Fast).SetEase(this.driftTweenCurve));
+		sequence.Append(this.trChild.DOLocalRotate(Vector3.zero, 0.3f, RotateMode.Fast).SetEase(this.driftTweenCurve));
+	}
+
+	public override void ForceBreak()
+	{
+		this.StrongPowerState = true;
+	}
+
+	private void PreBreak()
+	{
+		if (!this.PreBreakState)
+		{
+			return;
+		}
+		if (this.localEulerAnglesBeforeBreak.y == 0f)
+		{
+			this.localEulerAnglesBeforeBreak = this.carModel.transform.localEulerAngles;
+		}
+		Vector3 vector = new Vector3(Mathf.MoveTowardsAngle(this.carModel.transform.localEulerAngles.x, this.localEulerAnglesBeforeBreak.x, 50f * Time.deltaTime), Mathf.MoveTowardsAngle(this.carModel.transform.localEulerAngles.y, -this.rotationAngle * this.MultiplyDurift, 50f * Time.deltaTime), Mathf.MoveTowardsAngle(this.carModel.transform.localEulerAngles.z, this.localEulerAnglesBeforeBreak.z, 50f * Time.deltaTime));
+		this.carModel.transform.localEulerAngles = vector;
+		if (this.StrongPowerState)
+		{
+			this.forwardSpeed = 1f;
+		}
+		else
+		{
+			this.forwardSpeed = 0f;
+		}
+		if (Mathf.Abs(vector.y) > 34f)
+		{
+			this.PreBreakState = false;
+			this.IsBreak = true;
+		}
+		else
+		{
+			this.BreakAnim();
+		}
+	}
+
+	private void BreakAnim()
+	{
+		if (!this.carBreakAnim)
+		{
+			this.carBreakAnim = true;
+			this.trChild.DOLocalRotate(new Vector3(20f, 0f, 0f), 0.1f, RotateMode.Fast).SetEase(Ease.OutSine);
+		}
+	}
+
+	private void AccelerationAnim()
+	{
+		if (this.carBreakAnim)
+		{
+			this.carBreakAnim = false;
+			this.trChild.DOLocalRotate(Vector3.zero, 0.5f, RotateMode.Fast).SetEase(Ease.OutSine);
+		}
+	}
+
+	private void UpdateWheels()
+	{
+		float num;
+		if (Mathf.Abs(this.carControllerVisual.acceleration.x) > 0.1f)
+		{
+			num = 30f * this.carControllerVisual.acceleration.x * this.wheelVisualRotateSide;
+		}
+		else
+		{
+			num = 30f * -this.carControllerVisual.acceleration.z;
+		}
+		if (Mathf.Abs(num) > 0.1f)
+		{
+			this.wheelSteer.y = num;
+		}
+		else
+		{
+			this.wheelSteer.y = 0f;
+		}
+		this.wheelF1.transform.localRotation = Quaternion.Euler(this.wheelVisual * 1.2f + this.wheelSteer);
+		this.mainArm.transform.localRotation = Quaternion.Euler(this.wheelVisual * 0.2f);
+		this.barBone.transform.localRotation = Quaternion.Euler(-this.wheelSteer);
+		foreach (Transform transform in this.wheelVisauls)
+		{
+			transform.localRotation = Quaternion.Euler(this.wheelVisual);
+		}
+	}
+
+	private void UpdateCaterpillar(float speedInput)
+	{
+		if (speedInput > 0f)
+		{
+			this.wheelMaterial.mainTextureOffset -= new Vector2(0f, 0.03f);
+		}
+		else if (speedInput < 0f)
+		{
+			this.wheelMaterial.mainTextureOffset -= new Vector2(0f, -0.03f);
+		}
+		this.craneBody.localRotation = Quaternion.Euler(this.carControllerVisual.RollAxis.x * 10f, this.carControllerVisual.RollAxis.y * 10f, (Mathf.Abs(this.speed) >= 0.1f) ? this.carControllerVisual.RollAxis.z : 0f);
+	}
+
+	public void PressTriggerEnter(Transform pressTransform)
+	{
+		this.pressTriggered = true;
+		if (base.gameObject.activeInHierarchy)
+		{
+			base.StartCoroutine(this.LookAtPress(pressTransform));
+		}
+	}
+
+	public void PressTriggerExit()
+	{
+		this.pressTriggered = false;
+	}
+
+	private IEnumerator LookAtPress(Transform pressTransform)
+	{
+		while (this.pressTriggered)
+		{
+			this.MagnetRotateX();
+			yield return null;
+		}
+		yield break;
+	}
+
+	private void MagnetRotateX()
+	{
+		Vector3 forward = this.magnetTransform.forward;
+		forward.y = 0f;
+		Vector3 forward2 = this.magnetTrigger.TriggerPoint - this.magnetTransform.position;
+		Vector3 axis = Vector3.Cross(forward, forward2);
+		float num = Vector3.Angle(forward, forward2);
+		Vector3 rhs = Vector3.Cross(forward, forward2);
+		if (Vector3.Dot(axis, rhs) < 0f)
+		{
+			this.MagnetAccAnim(this.cranePrefab.MagnetTransform, axis, -num);
+		}
+		else
+		{
+			this.MagnetAccAnim(this.cranePrefab.MagnetTransform, axis, num);
+		}
+	}
+
+	private void MagnetAccAnim(Transform magnetTr, Vector3 axis, float signedAngle)
+	{
+		if (!this.magnetXAnim)
+		{
+			this.magnetXAnim = true;
+			magnetTr.DOLocalRotate(new Vector3(10f, 0f, 0f), 0.1f, RotateMode.Fast).SetEase(Ease.OutSine).OnComplete(delegate
+			{
+				this.magnetTransform.DORotateQuaternion(Quaternion.AngleAxis(signedAngle, axis) * this.magnetTransform.rotation, 0.2f).SetEase(Ease.OutSine).OnComplete(delegate
+				{
+					this.magnetXAnim = false;
+				});
+			});
+		}
+	}
+
+	private void MagnetBreakAnim(Transform magnetTr, Vector3 axis)
+	{
+		if (!this.magnetXAnim)
+		{
+			this.magnetXAnim = true;
+			magnetTr.DOLocalRotate(new Vector3(0f, 0f, 0f), 0.1f, RotateMode.Fast).SetEase(Ease.OutSine).OnComplete(delegate
+			{
+				this.magnetXAnim = false;
+			});
+		}
+	}
+
+	private void OnDestroy()
+	{
+		this.wheelMaterial.mainTextureOffset = new Vector2(0f, 0f);
+	}
+
+	[SerializeField]
+	[Header("Controls:")]
+	private CarInputHandler inputHandler;
+
+	[SerializeField]
+	private Transform trChild;
+
+	[SerializeField]
+	private Transform craneBody;
+
+	[SerializeField]
+	private AnimationCurve driftTweenCurve;
+
+	[SerializeField]
+	private Transform magnetTransform;
+
+	[SerializeField]
+	private MagnetTrigger magnetTrigger;
+
+	[SerializeField]
+	[Header("Wheels:")]
+	private Material wheelMaterial;
+
+	[SerializeField]
+	private int wheelVisualRotateSide;
+
+	[SerializeField]
+	private Vector3 wheelRotateAxis;
+
+	[SerializeField]
+	private Transform wheelF1;
+
+	[SerializeField]
+	private Transform wheelF2;
+
+	[SerializeField]
+	private Transform[] wheelVisauls;
+
+	private Vector3 wheelSteer;
+
+	private bool carBreakAnim;
+
+	private bool pressTriggered;
+
+	private bool magnetXAnim;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using TMPro;
+using DG.Tweening;
+using System;
+using UnityEngine.Events;
+using Object = UnityEngine.Object;
+
+
+public  class Coin: MonoBehaviour {
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Destroy : MonoBehaviour
+{
+    public void DestroyThis()
+    {
+       Destroy(gameObject);
+    }
+}

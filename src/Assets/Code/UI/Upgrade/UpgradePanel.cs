@@ -1,0 +1,60 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+
+public class UpgradePanel : UIPanel
+{
+    [SerializeField] private RectTransform rectTopPanel;
+    [SerializeField] private RectTransform rectBottomPanel;
+    [SerializeField] private UpgradeInfoUI upgradeInfoUI;
+    [SerializeField] private UpgradeElementUI upgradeElementUI;
+    public UpgradeElementUI UpgradeElementUI => upgradeElementUI;
+
+    private bool showingInfo = false;
+
+    private List<UpgradeInfoUI> infoUIList;
+
+    public override void Init()
+    {
+    }
+
+    public override void Show(bool force = false)
+    {
+        base.Show(force);
+
+        GameplayPanel gameplayPanel = UIController.Instance.GetPanelOfType(UIPanelType.GAMEPLAY) as GameplayPanel;
+        gameplayPanel.Hide();
+    }
+
+    public override void Hide(bool force = false, bool setActive = false)
+    {
+        base.Hide(force, setActive);
+
+        GameplayPanel gameplayPanel = UIController.Instance.GetPanelOfType(UIPanelType.GAMEPLAY) as GameplayPanel;
+        gameplayPanel.Show();
+
+        foreach (UpgradeInfoUI info in infoUIList)
+        {
+            Destroy(info.gameObject);
+        }
+    }
+
+    public void Hide()
+    {
+        Hide(false, false);
+    }
+
+    public void CreateUpgradeInfo(Dictionary<Sprite, int> info)
+    {
+        infoUIList = new List<UpgradeInfoUI>();
+
+        StartCoroutine(IE_UpdateInfo());
+    }
+
+    IEnumerator IE_UpdateInfo()
+    {
+        yield return null;
+    }
+}

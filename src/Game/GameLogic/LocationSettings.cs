@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class LocationSettings : MonoBehaviour
+{
+    [SerializeField] private GameObject day1;
+
+    [SerializeField] private GameObject day2;
+
+    [SerializeField] private GameObject day3;
+
+    [SerializeField] private GroundController _groundController;
+
+    [SerializeField] private Transform _cameraAnimStartPoint;
+
+    [SerializeField] private Shredder _shredder;
+
+    [SerializeField, Header("Environments")] private LocationEnvironmentData _environmentData;
+
+    private List<GameObject> days;
+
+
+    public Shredder Shredder => _shredder;
+    public Transform CameraAnimStartPoint => _cameraAnimStartPoint;
+    public GroundController GroundController => _groundController;
+    public int DaysCount => days.Count;
+
+    private void Awake()
+    {
+        days = new List<GameObject>() { day1, day2, day3 };
+        ActivateDay(GameArchieve.Day, true);
+    }
+
+    public void ActivateDay(int index, bool firstLoad)
+    {
+        if (firstLoad && index > DaysCount)
+            index = DaysCount;
+
+        _environmentData = index == 1? MenuLocation.Instance.GetLocationSettings().GetEnvironmnentData("stage1") : MenuLocation.Instance.GetLocationSettings().GetEnvironmnentData("stage2");
+
+        int i = MenuLocation.Instance.config.GetStageIndex(MenuLocation.Instance.config.GetActiveStage());
+
+        this.enabled = index < (i + 1) % (i + 1) + 1;
+        foreach (var obj in _environmentData.EnvironmentDecors)
+        {
+            if (obj == null)
+                continue;
+
+            obj.SetActive(this.enabled);
+        }
+        if (!this.enabled)
+        {
+            _groundController.GroundContainer.GetComponent<Renderer>().material = _environmentData.GroundMaterialUnderConstruction;
+        }
+    }
+
+    public bool IsDayAvailable(int index)
+    {
+        return days[index].active;
+    }
+}

@@ -1,0 +1,151 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using DG.Tweening;
+using Facebook.Unity;
+using System;
+
+public class GameManager : MonoBehaviour
+{
+    public static GameManager Instance;
+    public delegate void OnGetMoney();
+
+    [SerializeField] private TextMeshProUGUI moneyCountText;
+
+    private int money=0;
+    private OnGetMoney onGetMoney;
+
+    public int Money => money;
+
+
+    private void Awake()
+    {
+        if (Instance == null) Instance = this;
+
+        Subscriptions();
+        Load();
+    }
+
+    private void Start()
+    {
+    }
+
+    private void Update()
+    {
+    }
+
+    private void Load()
+    {
+        int l = 0;
+
+        if (PlayerPrefs.HasKey("level"))
+        {
+            l = PlayerPrefs.GetInt("level");
+        }
+        else
+        {
+            PlayerPrefs.SetInt("level", 0);
+        }
+
+        LevelName levelName;
+        LevelState levelState;
+
+        if (l >= 51)
+        {
+            levelName = (LevelName)UnityEngine.Random.Range( 51,54 );
+            levelState = (LevelState)UnityEngine.Random.Range(0, 2);
+        }
+        else
+        {
+            if( l >= 50)
+            {
+                levelName = (LevelName)(54 + (l - 50) % 15);
+            }
+            else
+            {
+                levelName = (LevelName)l;
+            }
+            levelState = (LevelState)(l%2);
+        }
+
+        LevelManager.Instance.Init(levelName, levelState);
+
+        StartGame();
+    }
+
+    public void GetMoney(int newMoney)
+    {
+		if (ButtonController.Instance.currentButton != null && ButtonController.Instance.currentButton.buttonType.Equals(ButtonType.bulge)) return;
+		money += newMoney;
+		onGetMoney();
+	}
+
+	public void GetMoneyFromFinalProductCounter()
+	{
+		money += 30;
+		onGetMoney();
+	}
+
+	public bool CheckPrice(int price)
+	{
+		return price<=money;
+	}
+
+	public void SubscribeToMoneyChange(OnGetMoney callback)
+    {
+        onGetMoney += callback;
+    }
+    public void UnsubscribeToMoneyChange(OnGetMoney callback)
+    {
+        onGetMoney -= callback;
+    }
+
+    private void Subscriptions()
+    {
+    }
+
+    private void StartGame()
+    {
+        
+
+        onGetMoney += () =>
+        {
+            moneyCountText.text = money.ToString();
+        };
+    }
+
+    public void OnNextButton()
+    {
+        TransitionManager.Instance.ActivateTransitionPanel(LoadLevelCallback);
+    }
+
+    public void LoadLevelCallback()
+    {
+        int l = 0;
+
+        if (PlayerPrefs.HasKey("level"))
+        {
+            l = PlayerPrefs.GetInt("level");
+        }
+        else
+        {
+            PlayerPrefs.SetInt("level", 0);
+        }
+
+        l++;
+
+        PlayerPrefs.SetInt("level", l);
+
+        SceneManager.LoadScene("SampleScene");
+    }
+
+    public void OnGameOver()
+    {
+            ObjectPool.Instance.DestroyAllPools();
+            TransitionManager.Instance.InstantiateEndLevelMainMenu();
+            TransitionManager.Instance.ActivateNextLevelTransitionPanel(null);
+            var button = TransitionManager.Instance.GetNextLevelButton();
+            button.onClick.RemoveAllListeners();
+            button.onClick.AddListener(() => GameManager.Instance.OnNextButton());
+    }
+}

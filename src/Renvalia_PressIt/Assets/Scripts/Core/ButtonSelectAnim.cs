@@ -1,0 +1,39 @@
+using UnityEngine;
+using DG.Tweening;
+
+[RequireComponent(typeof(RectTransform))]
+public class ButtonSelectAnim : MonoBehaviour
+{
+    [SerializeField] private RectTransform rectTransform;
+    private Vector2 min;
+    private Vector2 max;
+
+
+    void Awake()
+    {
+        max = rectTransform.sizeDelta;
+        min = new Vector2(max.x - (max.x * 0.05f), max.y - (max.y * 0.05f));
+    }
+
+    public void Press()
+    {
+        var sequence = DOTween.Sequence();
+        sequence.SetUpdate(true);
+        var _min = min;
+        var _max = max;
+
+        DOTween.To(() => min, x => min = x, max, 0.15f).OnComplete(() =>
+        {
+            DOTween.To(() => max, x => max = x, _min, 0.15f);
+        });
+    }
+
+    public void Realese()
+    {
+        var sequence = DOTween.Sequence();
+        sequence.SetUpdate(true);
+        var _min = min;
+        var _max = max;
+        DOTween.To(() => min, x => min = x, max, 0.15f).SetUpdate(true).OnComplete(() => { DOTween.To(() => max, x => max = x, _min, 0.15f).SetUpdate(true); });
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+public class FullIndicatorUI : IndicatorUI
+{
+    public override void Show(Action callback)
+    {
+        base.Show(callback);
+
+        rectTransform.DOLocalMoveY(0f, 0f);
+
+        rectTransform.DOLocalMoveY(0, 0.2f).OnComplete(() =>
+        {
+            Utils.DelayTime(0.8f, () =>
+            {
+                rectTransform.DOLocalMoveY(800f, 0.2f).OnComplete(() =>
+                {
+                    Hide();
+                    callback?.Invoke();
+                });
+            });
+        });
+    }
+}
