@@ -1,0 +1,33 @@
+// Stand-in for Unity's UnityEngine.UI components, written for this project (plain data holders on .NET).
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class VertexHelper { }
+
+    public class Graphic : MonoBehaviour
+    {
+        public virtual Color color { get; set; } = Color.white;
+        public RectTransform rectTransform => transform as RectTransform;
+        protected virtual void OnPopulateMesh(VertexHelper vh) { }
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite { get; set; }
+        public float fillAmount { get; set; } = 1f;
+    }
+
+    public class Text : Graphic
+    {
+        public string text { get; set; }
+    }
+
+    public class Button : MonoBehaviour
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+
+        public bool interactable { get; set; } = true;
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+    }
+}
