@@ -50,6 +50,15 @@ public class GroundTile
 	private LocationEnvironmentData _locationEnvironmentData;
 	private GameObject _envDecor;
 
+	[SerializeField]
+	private int _sortOrder;
+
+	public bool IsBorderItemCreated { get; set; }
+
+	public int SortOrder => this._sortOrder;
+
+	public int level;
+
 	public bool DefaultTile
 	{
 		get
@@ -421,6 +430,23 @@ public class GroundTile
 		GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(gameObject);
 		gameObject2.transform.SetPositionAndRotation(base.transform.position, gameObject.transform.rotation);
 		gameObject2.transform.SetParent(base.transform);
+	}
+
+	public List<BorderItem> Create()
+	{
+		this.InitDirectionsDictionary();
+		this.SortNeighbors(this.OverlapNeighbors());
+		return this._emptyDirections.Where((KeyValuePair<NeighborPosition, Vector3> x) => x.Value != Vector3.zero)
+			.Select((KeyValuePair<NeighborPosition, Vector3> x) => (BorderItem)new BorderCreationParameter(this, x.Value, this._bigBorderPrefab, x.Value * 8f))
+			.ToList();
+	}
+
+	public List<BorderItem> CreateDefaultBorderItems()
+	{
+		return new List<BorderItem>
+		{
+			new ColumnCreationParameter(this, 0f, this._borderColumnPrefab, new Vector3(0f, 3f, 0f))
+		};
 	}
 
 	public void Indicator(bool state)

@@ -11,6 +11,10 @@ public class InputControl : MonoBehaviour
 
     private bool _enable = true;
 
+    public Vector2 Current { get; private set; }
+    public Vector2 Previous { get; private set; }
+    public event System.Action OnReleased;
+
     private void Update()
     {
         if(UnityEngine.Input.touchCount > 0)
@@ -25,11 +29,15 @@ public class InputControl : MonoBehaviour
             else if(touch.phase == TouchPhase.Moved)
             {
                 inputPos = GameManager.Instance.Camera.ScreenToWorldPoint(touch.position);
+                Current = inputPos - inputStartPos;
+                if (Current != Vector2.zero) Previous = Current;
                 inputHandlers.ForEach(x => x.OnMouseButtonHold(inputPos));
             }
             else if(touch.phase == TouchPhase.Ended)
             {
                 inputHandlers.ForEach(x => x.OnMouseButtonUp());
+                Current = Vector2.zero;
+                OnReleased?.Invoke();
             }
         }
     }

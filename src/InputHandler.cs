@@ -7,4 +7,11 @@ public abstract class InputHandler : MonoBehaviour
     public abstract void OnMouseButtonUp();
     public abstract void OnUpdatePosition();
     public abstract void OnUnsubscribe();
+
+    public bool IsActive { get; private set; }
+
+    public void SetActive(bool active)
+    {
+        IsActive = active;
+    }
 }

@@ -228,6 +228,27 @@ public class CraneController : VehicleController
 		}
 	}
 
+	public int CraneID
+	{
+		get
+		{
+			return this.craneID;
+		}
+	}
+
+	public CraneSoundObject CraneSoundObject
+	{
+		get
+		{
+			return this.craneSoundObject;
+		}
+	}
+
+	public void onMagnetPowerChanged(int maxWeight)
+	{
+		base.GetComponent<CraneModel>().maxKgLimit = (float)maxWeight;
+	}
+
 	private void OnDestroy()
 	{
 		this.wheelMaterial.mainTextureOffset = new Vector2(0f, 0f);
@@ -270,6 +291,74 @@ public class CraneController : VehicleController
 
 	[SerializeField]
 	private Transform[] wheelVisauls;
+
+	[SerializeField]
+	[Header("Drive:")]
+	private int craneID;
+
+	[SerializeField]
+	private CraneSoundObject craneSoundObject;
+
+	[SerializeField]
+	private Crane cranePrefab;
+
+	[SerializeField]
+	private HandlingData handlingData;
+
+	[SerializeField]
+	private float acceleration;
+
+	[SerializeField]
+	private float horsePower;
+
+	[SerializeField]
+	private float forwardSpeedRatio;
+
+	[SerializeField]
+	private float backwardSpeedRatio;
+
+	[SerializeField]
+	private float speedMaxCaterpillarRotateValue;
+
+	[SerializeField]
+	private float MultiplyDurift;
+
+	[SerializeField]
+	private float rotationAngle;
+
+	[SerializeField]
+	private Transform carModel;
+
+	[SerializeField]
+	private Transform mainArm;
+
+	[SerializeField]
+	private Transform barBone;
+
+	[SerializeField]
+	private CarControllerVisual carControllerVisual;
+
+	private float localForwardSpeed;
+
+	private float localBackwardSpeed;
+
+	private float onlyLocalSpeed;
+
+	private float speed;
+
+	private float forwardSpeed;
+
+	private float drift;
+
+	private bool IsBreak;
+
+	private bool PreBreakState;
+
+	private bool StrongPowerState;
+
+	private Vector3 wheelVisual;
+
+	private Vector3 localEulerAnglesBeforeBreak;
 
 	private Vector3 wheelSteer;
 

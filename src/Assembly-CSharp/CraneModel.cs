@@ -13,6 +13,27 @@ public class CraneModel : MonoBehaviour
 		}
 	}
 
+	public Hook Hook
+	{
+		get
+		{
+			return this.hook;
+		}
+	}
+
+	public List<Transform> ItemSlots
+	{
+		get
+		{
+			return this.itemSlots;
+		}
+	}
+
+	public List<ICollectable> GetOccupiedCounters()
+	{
+		return this.itemSlots.ConvertAll((Transform slot) => (ICollectable)null);
+	}
+
 	public void Init(Action gameOver)
 	{
 		this._gameOverAction = gameOver;
@@ -76,7 +97,7 @@ public class CraneModel : MonoBehaviour
 			this.activatedItemWeight += item.Weight;
 		}
 		this.UpdateBar(num);
-		ScreenController.Instance.MainMenu.UpdateBar(num);
+		((GameplayPanel)UIManager.Instance.GetPanelOfType(UIPanelType.GAMEPLAY)).ProgressBarUI.UpdateFill(num);
 		if (num >= 1f)
 		{
 			if (this.state != CraneModel.State.full)
@@ -85,7 +106,7 @@ public class CraneModel : MonoBehaviour
 				this.rootBarRenderer.material = this._redMaterial;
 				this.barRenderer.gameObject.SetActive(true);
 				this.headArm.DOLocalRotate(new Vector3(0f, 0f, 0f), 1f, RotateMode.Fast).SetEase(Ease.OutSine);
-				ScreenController.Instance.MainMenu.CranialFull();
+				UIManager.Instance.ShowFullIndicator();
 			}
 		}
 		else if (num >= 0.8f && this.state != CraneModel.State.full)
@@ -203,7 +224,7 @@ public class CraneModel : MonoBehaviour
 
 	private void GameOver()
 	{
-		ScreenController.Instance.ShowLast(ScreenIndex.gameOver);
+		UIManager.Instance.ShowGameOverPanel();
 	}
 
 	public void OnEngineStart()
@@ -317,6 +338,12 @@ public class CraneModel : MonoBehaviour
 
 	[SerializeField]
 	private List<GameObject> brokenParts;
+
+	[SerializeField]
+	private Hook hook;
+
+	[SerializeField]
+	private List<Transform> itemSlots;
 
 	public float maxKgLimit;
 

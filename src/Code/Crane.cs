@@ -9,11 +9,17 @@ public class Crane : MonoBehaviour
     [SerializeField] private CraneModel craneModel;
     [SerializeField] [FormerlySerializedAs("controller")] public CraneController craneController;
     [SerializeField] private InputHandler inputHandler;
+    [SerializeField] private VehicleController vehicleController;
+    [SerializeField] private GameObject menu;
+
+    public event System.Action OnDeathCrane;
 
     public MagnetTrigger MagnetTrigger => magnetTrigger;
     public CraneModel CraneModel => craneModel;
     public CraneController CraneController => craneController;
     public InputHandler InputHandler => inputHandler;
+    public VehicleController Controller => vehicleController;
+    public Transform MagnetTransform => magnetTrigger.transform;
 
     private void Awake()
     {
@@ -39,9 +45,9 @@ public class Crane : MonoBehaviour
             craneController.enabled = false;
             Fade.onFaded += OnGameOver;
             GameManager.Instance.IsGameOver = true;
-            ((GameplayPanel)UIController.Instance.GetPanelOfType(UIPanelType.GAMEPLAY)).HideInstantly();
-            UIController.Instance.GetPanelOfType(UIPanelType.END).Show();
-            StartCoroutine(((EndPanel)UIController.Instance.GetPanelOfType(UIPanelType.END)).StartCollectDollars());
+            ((GameplayPanel)UIManager.Instance.GetPanelOfType(UIPanelType.GAMEPLAY)).HideInstantly();
+            UIManager.Instance.GetPanelOfType(UIPanelType.END).Show();
+            StartCoroutine(((EndPanel)UIManager.Instance.GetPanelOfType(UIPanelType.END)).StartCollectDollars());
         };
 
         TimerController.Instance.EndingPoint(13, triggerFunctionAfterTime);
@@ -50,11 +56,36 @@ public class Crane : MonoBehaviour
     private void OnGameOver()
     {
         UILib.callback = delegate {
-            UIController.Instance.GetPanelOfType(UIPanelType.END).Show();
-            UIController.Instance.GetPanelOfType(UIPanelType.GAMEPLAY).Hide();
+            UIManager.Instance.GetPanelOfType(UIPanelType.END).Show();
+            UIManager.Instance.GetPanelOfType(UIPanelType.GAMEPLAY).Hide();
         };
 
         Fade.onFaded -= OnGameOver;
+    }
+
+    public void Upgrade(MagnetUpgrade magnetUpgrade)
+    {
+        magnetTrigger.Upgrade(magnetUpgrade);
+    }
+
+    public void EnableParticle(bool snow)
+    {
+        craneModel.EnableParticles(snow);
+    }
+
+    public void DeactivateMenu()
+    {
+        menu.SetActive(false);
+    }
+
+    public void SetPlayerActive()
+    {
+        inputHandler.SetActive(true);
+    }
+
+    public void SetPlayerInactive()
+    {
+        inputHandler.SetActive(false);
     }
 
     public void EngineStart()

@@ -8,11 +8,34 @@ using Random = UnityEngine.Random;
 public class GroundController : MonoBehaviour
 {
     [SerializeField] private List<UnlockedIndicator> _unlockedIndicators = new List<UnlockedIndicator>();
+    [SerializeField] private GameObject _groundContainer;
+    [SerializeField] private List<LocationEnvironmentData> _environmentData = new List<LocationEnvironmentData>();
     private List<GroundTile> _allTiles = new List<GroundTile>();
     private List<BorderItem> _borderParameters = new List<BorderItem>();
     private List<BorderItem> _createdBorderItems = new List<BorderItem>();
     private List<BorderItem> _generatable = new List<BorderItem>();
     private List<BorderItem> _defaults = new List<BorderItem>();
+
+    public GameObject GroundContainer => _groundContainer;
+
+    public void GetLocationEnvironmentData(int day, out LocationEnvironmentData data)
+    {
+        data = _environmentData.Find(x => x.Day == day);
+    }
+
+    public bool TryGetDistance(Vector3 a, Vector3 b, out float distance)
+    {
+        distance = Vector2.Distance(new Vector2(a.x, a.z), new Vector2(b.x, b.z));
+        return Mathf.Approximately(a.y, b.y);
+    }
+
+    public bool? WichIsBiger(Vector3 a, Vector3 b)
+    {
+        if (Mathf.Approximately(a.magnitude, b.magnitude))
+            return null;
+
+        return a.magnitude > b.magnitude;
+    }
 
     public void Init(LocationEnvironmentData locationEnvironmentData)
     {

@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using TMPro;
 
 public class CarInputHandler : InputHandler
 {
+    [SerializeField] private List<Transform> wheels;
+
     private Camera inputCamera;
 
     Vector3 _inputDelta;
@@ -16,7 +19,7 @@ public class CarInputHandler : InputHandler
 
     private void Start()
     {
-        inputCamera = FindObjectOfType<FollowPlayer>().GetComponent<Camera>();
+        inputCamera = FindObjectOfType<GameCamera>().GetComponent<Camera>();
     }
 
     public override void OnMouseButtonDown(Vector3 inputStartPos)
@@ -42,6 +45,17 @@ public class CarInputHandler : InputHandler
     public override void OnUnsubscribe()
     {
         
+    }
+
+    public void TurnWheels(Vector2 direction)
+    {
+        var rotation = Quaternion.Euler(0f, Mathf.Atan2(direction.x, direction.y) * Mathf.Rad2Deg, 0f);
+        wheels.ForEach(x => x.localRotation = rotation);
+    }
+
+    public void ResetWheels()
+    {
+        wheels.ForEach(x => x.localRotation = Quaternion.identity);
     }
 
     Vector3 GetInputWorldPosition(Vector3 input)

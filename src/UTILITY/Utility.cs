@@ -17,6 +17,11 @@ public static class Utility
         );
     }
 
+    public static float CastLimit(this float value, float min, float max)
+    {
+        return Mathf.Clamp(value, min, max);
+    }
+
     public static Vector3 RandomVector3()
     {
         return new Vector3(UnityEngine.Random.Range(0, 10f), UnityEngine.Random.Range(0, 10f), UnityEngine.Random.Range(0, 10f));
@@ -134,5 +139,28 @@ public static class Utility
         }
 
         callback?.Invoke();
+    }
+
+    public static void DelayTime(float delay, Action callback)
+    {
+        MonoBehaviourSingleton.Instance.StartCoroutine(Delay(delay, callback));
+    }
+
+    private static IEnumerator Delay(float delay, Action callback)
+    {
+        yield return new WaitForSeconds(delay);
+
+        callback?.Invoke();
+    }
+
+    public static IEnumerator ActionOverSeconds(float duration, Action<float> action)
+    {
+        for (float time = 0; time < duration; time += Time.deltaTime)
+        {
+            action(time / duration);
+            yield return null;
+        }
+
+        action(1f);
     }
 }

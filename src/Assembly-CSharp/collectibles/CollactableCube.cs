@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Deform;
 using UnityEngine;
 using DG.Tweening;
 
@@ -94,5 +93,43 @@ public  class CollactableCube: MonoBehaviour, ICollectable {
 
 	public void Drop(PressCollector pressCollector)
 	{
+	}
+
+	public float Weight => _weight;
+
+	public float weight => _weight;
+
+	public int junkTypeIndex => id;
+
+	public ScrapContainerParameters Parameters => new ScrapContainerParameters(id, _weight, scrapColorCoords) { name = "scrap" + id };
+
+	public bool IsCollected => collected;
+
+	public void SetAsCollected()
+	{
+		collected = true;
+		collectProcessIsStarted = true;
+	}
+
+	public void MoveItemToSlot(Transform slot)
+	{
+		transform.SetParent(slot);
+		transform.localPosition = Vector3.zero;
+	}
+
+	public void SetAsProcessed()
+	{
+		collectProcessIsStarted = false;
+	}
+
+	public void SetUnvisible()
+	{
+		_meshRenderers.ForEach(x => x.enabled = false);
+	}
+
+	public void SetAsUncollectable(Transform notCollectedItemsParent)
+	{
+		invisibleForCollectors = true;
+		transform.SetParent(notCollectedItemsParent);
 	}
 }

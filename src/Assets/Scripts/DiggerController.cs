@@ -81,7 +81,7 @@ public class DiggerController : VehicleController
 
         Vector3 vel = Vector3.ProjectOnPlane(rBody.velocity, Vector3.down);
 
-        StartCoroutine(Utilities.ActionOverSeconds(0.3f, (p) =>
+        StartCoroutine(Utility.ActionOverSeconds(0.3f, (p) =>
         {
             float lerpV = breakCurve.Evaluate(p);
             rBody.velocity = Vector3.Lerp(vel, Vector3.down, lerpV) + lerpV*Vector3.up;

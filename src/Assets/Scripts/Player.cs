@@ -24,7 +24,16 @@ public class Player : MonoBehaviour
 
     private MagnetUpgrade _magnetUpgrade;
 
+    [SerializeField]
+    private PlayerMovement playerMovement;
+
     private Crane currentCrane;
+
+    public PlayerMovement PlayerMovement => playerMovement;
+
+    public MagnetTrigger magnetTrigger => currentCrane.MagnetTrigger;
+
+    public CraneController craneController => currentCrane ? currentCrane.CraneController : null;
 
     private int _currentCraneIndex;
 
@@ -102,20 +111,25 @@ public class Player : MonoBehaviour
 
     public void SetInCrane(Crane crane)
     {
-        humanControl.Die();
+        humanControl.Deactivate();
         currentCrane.SetPlayerActive();
         currentCrane.OnDeathCrane += Currentcrane_OnDeathCrane;
     }
 
     private void GetOut()
     {
-        humanControl.SetActive(true);
+        humanControl.Activate();
         humanControl.transform.position = currentCrane.transform.position;
         Debug.Log("End of Crane Move");
         currentCrane.OnDeathCrane -= Currentcrane_OnDeathCrane;
         currentCrane.SetPlayerInactive();
 
         arrowIndicator.Disable();
+    }
+
+    private void Currentcrane_OnDeathCrane()
+    {
+        GetOut();
     }
 
     public void ResetCrane()

@@ -9,6 +9,8 @@ public class MagnetUpgrade : ScriptableObject
     [SerializeField] private int craneID;
     [SerializeField] private Vector2 upgradeIndex;
     [SerializeField] private Sprite vehicleIcon;
+    [SerializeField] private float modifiedValue;
+    [SerializeField] private float clawsAngleChange;
 
     #region Properties
     public int Price => price;
@@ -17,5 +19,7 @@ public class MagnetUpgrade : ScriptableObject
     public int CraneID => craneID;
     public Vector2 UpgradeIndex => upgradeIndex;
     public Sprite VehicleIcon => vehicleIcon;
+    public float ModifiedValue => modifiedValue;
+    public float ClawsAngleChange => clawsAngleChange;
     #endregion
 }

@@ -35,7 +35,7 @@ public class UpgradeZone : MonoBehaviour
     {
         if(other.CompareTag("Magnet Model"))
         {
-            UpgradePanel upgradePanel = UIController.Instance.GetPanelOfType(UIPanelType.UPGRADE) as UpgradePanel;
+            UpgradePanel upgradePanel = UIManager.Instance.GetPanelOfType(UIPanelType.UPGRADE) as UpgradePanel;
             upgradePanel.Show();
             playerOnUpgradeZone = true;
             upgradePanel.UpgradeElementUI.btnUpgrade.onClick.RemoveAllListeners();
@@ -49,7 +49,7 @@ public class UpgradeZone : MonoBehaviour
     {
         if (other.CompareTag("Magnet Model"))
         {
-            UpgradePanel upgradePanel = UIController.Instance.GetPanelOfType(UIPanelType.UPGRADE) as UpgradePanel;
+            UpgradePanel upgradePanel = UIManager.Instance.GetPanelOfType(UIPanelType.UPGRADE) as UpgradePanel;
             upgradePanel.Hide();
             playerOnUpgradeZone = false;
         }
@@ -58,11 +58,11 @@ public class UpgradeZone : MonoBehaviour
 
     public void OnMagnetUpgradeButton()
     {
-        UpgradePanel upgradePanel = UIController.Instance.GetPanelOfType(UIPanelType.UPGRADE) as UpgradePanel;
+        UpgradePanel upgradePanel = UIManager.Instance.GetPanelOfType(UIPanelType.UPGRADE) as UpgradePanel;
 
         MagnetUpgrade upgradeNext = magnetUpgradeIndex < magnetUpgrades.Count - 1 ? magnetUpgrades[magnetUpgradeIndex + 1] : null;
         MagnetUpgrade upgrade = magnetUpgrades[magnetUpgradeIndex];
-        bool canUpgrade = (upgradeNext != null) && AdvertisingManager.Instance.hardSoft >= GetPrice();
+        bool canUpgrade = (upgradeNext != null) && GameManager.Instance.CheckPrice(GetPrice());
         string strPrice = upgrade == magnetUpgrades[magnetUpgrades.Count - 1] ? "MAX" : UILib.GetStrPrice(GetPrice());
 
         upgradePanel.UpgradeElementUI.priceLabel.text = strPrice;
@@ -92,14 +92,15 @@ public class UpgradeZone : MonoBehaviour
         if (magnetUpgradeIndex >= magnetUpgrades.Count - 1)
             return;
 
-        if (AdvertisingManager.Instance.hardSoft < GetPrice()) 
+        if (!GameManager.Instance.CheckPrice(GetPrice())) 
         {
-            UIController.Instance.GetPanelOfType(UIPanelType.EXCEPT).Show();
+            UIManager.Instance.GetPanelOfType(UIPanelType.EXCEPT).Show();
             return;
         }
 
-        AdvertisingManager.Instance.hardSoft -= GetPrice();
+        GameManager.Instance.GetMoney(-GetPrice());
         magnetUpgradeIndex++;
+        GameManager.Instance.MagnetUpgrade = magnetUpgradeIndex;
         MagnetUpgrade magnetUpgrade = magnetUpgrades[magnetUpgradeIndex];
 
         player.magnetTrigger.magnetPower = magnetUpgrade.MagnetRadius;

@@ -13,6 +13,9 @@ public class LocationEnvironmentData : ScriptableObject
 
     [SerializeField] private WeatherParticle _weatherParticle;
 
+    [SerializeField] private int _day;
+    [SerializeField] private bool _underConstruction;
+
 
     public List<GameObject> EnvironmentDecors => _environmentDecors;
     public List<GameObject> UnderConstructionDecors => _underConstructionDecors;
@@ -20,4 +23,12 @@ public class LocationEnvironmentData : ScriptableObject
     public Material GroundMaterialUnderConstruction => _groundMaterialUnderConstruction;
     public Material GroundMaterialEnvironment => _groundMaterialEnvironment;
     public WeatherParticle WeatherParticle => _weatherParticle;
+    public int Day => _day;
+
+    public void GetGroundData(out Material groundMaterial, out List<GameObject> decors, out bool notRespond)
+    {
+        groundMaterial = _underConstruction ? _groundMaterialUnderConstruction : _groundMaterial;
+        decors = _underConstruction ? _underConstructionDecors : _environmentDecors;
+        notRespond = _underConstruction;
+    }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Supyrb;
 
 public class LocationSettings : MonoBehaviour
 {
@@ -17,6 +18,12 @@ public class LocationSettings : MonoBehaviour
 
     [SerializeField, Header("Environments")] private LocationEnvironmentData _environmentData;
 
+    [SerializeField] private GameObject[] _endingVariants;
+
+    [SerializeField] private Sprite _nextStageIcon;
+
+    public int currentLocation;
+
     private List<GameObject> days;
 
 
@@ -24,11 +31,12 @@ public class LocationSettings : MonoBehaviour
     public Transform CameraAnimStartPoint => _cameraAnimStartPoint;
     public GroundController GroundController => _groundController;
     public int DaysCount => days.Count;
+    public GameObject[] EndingVariants => _endingVariants;
 
     private void Awake()
     {
         days = new List<GameObject>() { day1, day2, day3 };
-        ActivateDay(GameArchieve.Day, true);
+        ActivateDay(PlayerPrefsController.GetInt(PlayerPrefsKeys.CurrentDay), true);
     }
 
     public void ActivateDay(int index, bool firstLoad)
@@ -52,6 +60,26 @@ public class LocationSettings : MonoBehaviour
         {
             _groundController.GroundContainer.GetComponent<Renderer>().material = _environmentData.GroundMaterialUnderConstruction;
         }
+    }
+
+    public void AfterSetup()
+    {
+        ActivateDay(currentLocation, false);
+
+        for (int i = 0; i < days.Count; i++)
+        {
+            days[i].SetActive(i < currentLocation);
+        }
+    }
+
+    public void LevelProgressOnOnProgressComplete()
+    {
+        Signals.Get<DayCompleteSignal>().Dispatch();
+    }
+
+    public (int, int, Sprite) GetLocationProgresionSettings()
+    {
+        return (DaysCount, currentLocation, _nextStageIcon);
     }
 
     public bool IsDayAvailable(int index)

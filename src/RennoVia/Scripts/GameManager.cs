@@ -2,7 +2,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
-using Facebook.Unity;
 using System;
 
 public class GameManager : MonoBehaviour
@@ -11,11 +10,31 @@ public class GameManager : MonoBehaviour
     public delegate void OnGetMoney();
 
     [SerializeField] private TextMeshProUGUI moneyCountText;
+    [SerializeField] private CabinObjects cabinObjects;
+    [SerializeField] private JunkManager junkManager;
+    [SerializeField] private MovementManager movementManager;
 
     private int money=0;
     private OnGetMoney onGetMoney;
 
     public int Money => money;
+    public CabinObjects CabinObjects => cabinObjects;
+    public JunkManager JunkManager => junkManager;
+    public MovementManager MovementManager => movementManager;
+    public LevelManager levelManager => LevelManager.Instance;
+    public Camera Camera => GameCamera.Instance.GetComponent<Camera>();
+    public bool IsGameOver { get; set; }
+
+    public int MagnetUpgrade
+    {
+        get => PlayerPrefs.GetInt(nameof(MagnetUpgrade));
+        set => PlayerPrefs.SetInt(nameof(MagnetUpgrade), value);
+    }
+
+    public LevelData GetLevelData()
+    {
+        return new LevelData { levelNumber = PlayerPrefs.GetInt("level") + 1 };
+    }
 
 
     private void Awake()

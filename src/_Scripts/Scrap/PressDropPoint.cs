@@ -16,7 +16,18 @@ public class PressDropPoint : MonoBehaviour
     {
     }
 
+    public void Enable()
+    {
+        EnableCollider(true);
+    }
+
+    public void Disable()
+    {
+        EnableCollider(false);
+    }
+
     public void EnableCollider(bool enable)
     {
+        _collider.enabled = enable;
     }
 }

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using DG.Tweening;
+using Random = UnityEngine.Random;
 using DeadMosquito.AndroidGoodies.Examples.ExtensionsExamples;
 
 public class ScrapContainer : MonoBehaviour
@@ -17,7 +19,31 @@ public class ScrapContainer : MonoBehaviour
     private List<int> scrapsInGroup;
     private int scrapForKgTrash = 50;
     private int groupMaxKg = 1000;
-    
+
+    public List<CollactableCube> cubiesQueue = new List<CollactableCube>();
+
+    public ScrapContainerParameters Parameters
+    {
+        get => _scrapParameter;
+        set => _scrapParameter = value;
+    }
+
+    public List<Transform> WayPoints
+    {
+        set => _scrapPath = value;
+    }
+
+    public void Construct()
+    {
+        gameObject.name = _scrapParameter.name;
+    }
+
+    public void MoveOnWayPoints()
+    {
+        var sequence = DOTween.Sequence();
+        _scrapPath.ForEach(x => sequence.Append(transform.DOMove(x.position, 0.5f)));
+    }
+
     public float Init(ScrapContainerParameters scrapParameter, List<Transform> scrapPath, Action callback)
     {
         return -1f;

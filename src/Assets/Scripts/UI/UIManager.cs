@@ -119,16 +119,14 @@ public partial class UIManager : MonoBehaviour
 
     public void ShowOverloadIndicator(Action callback)
     {
-        overloadIndicatorUI.Show(
-            customClick: () => 
+        overloadIndicatorUI.Show(() => 
             {
                 overloadIndicatorUI.Hide();
 
                 lastOpenedPanel.Hide();
 
                 callback?.Invoke();
-            },
-            hideDelay: 2f);
+            });
     }
 
     public void HideOverloadIndicator()
@@ -138,14 +136,12 @@ public partial class UIManager : MonoBehaviour
 
     public void ShowFullIndicator()
     {
-        fullIndicatorUI.Show(
-            customClick: () => 
+        fullIndicatorUI.Show(() => 
             { 
                 fullIndicatorUI.Hide();
 
                 ShowUpgradePanel();
-            },
-            hideDelay: 2f);
+            });
     }
 
     public void HideFullIndicator()
@@ -166,6 +162,7 @@ public partial class UIManager : MonoBehaviour
                   ShelterCamera.Instance.SetShelterCameraPos();
                   ShelterCamera.Instance.SetDefaultPos();
                   StartCoroutine(IEFadeOff(fadeOffDelay));
+                  Fade.onFaded?.Invoke();
              })
              .SetLink(gameObject);
     }

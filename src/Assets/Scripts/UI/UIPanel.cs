@@ -1,10 +1,15 @@
+using System;
 using UnityEngine;
 using DG.Tweening;
 
 [RequireComponent(typeof(CanvasGroup))]
 public abstract class UIPanel : MonoBehaviour
 {
-    [SerializeField] private CanvasGroup canvasGroup;
+    [SerializeField] protected CanvasGroup canvasGroup;
+
+    public bool Active => gameObject.activeSelf;
+
+    public Action OnClose;
 
     public virtual void Show(bool force = false)
     {

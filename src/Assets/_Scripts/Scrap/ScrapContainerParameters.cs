@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 [Serializable]
-public struct ScrapContainerParameters
+public struct ScrapContainerParameters : IEquatable<ScrapContainerParameters>
 {
+    public string name;
     public readonly int ID { get; }
     public float Weight { readonly get; private set; }
     public List<Vector2> ScrapColorCoords { get; private set; }
@@ -19,5 +20,10 @@ public struct ScrapContainerParameters
     public void AddScrap(float weight)
     {
         Weight += weight;
+    }
+
+    public bool Equals(ScrapContainerParameters other)
+    {
+        return ID == other.ID;
     }
 }

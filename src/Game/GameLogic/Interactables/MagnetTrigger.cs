@@ -68,7 +68,7 @@ public partial class MagnetTrigger : MonoBehaviour, ICollector
     {
         if (!enableMagnet) return;
 
-        var item = other.GetComponentInParent<Trash>();
+        var item = other.GetComponentInParent<CollactableCube>();
         bool hasCollectable = item != null;
         bool isCollectable = hasCollectable && !item.IsCollected;
         bool isEnoughSpace = allCollectedItems.IndexOf(null) != -1;
@@ -108,7 +108,10 @@ public partial class MagnetTrigger : MonoBehaviour, ICollector
     void CollectedNewItem(ICollectable item)
     {
         item.SetAsCollected();
-        Transform itemSlot = allCollectedItems[allCollectedItems.IndexOf(null)].transform;
+        int slot = allCollectedItems.IndexOf(null);
+        Transform itemSlot = craneModel.ItemSlots[slot];
+        allCollectedItems[slot] = item;
+        craneModel.AddNewItem(item);
 
         item.MoveItemToSlot(itemSlot);
         item.SetAsProcessed();

@@ -8,7 +8,7 @@ public class UpgradeElementUI : MonoBehaviour
 {
     [SerializeField] private RectTransform tileContainer;
     [SerializeField] private GameObject tileTemplate;
-    [SerializeField] private Button btnUpgrade;
+    [SerializeField] public Button btnUpgrade;
     [SerializeField] private Text txtMoney;
     [SerializeField] private Image imgIcon;
     [SerializeField] private Image imgMoney;
@@ -20,6 +20,10 @@ public class UpgradeElementUI : MonoBehaviour
     // ++++++++++++++++++++++++++++++++++++++++++++++++++++++
 
     private int upgradeIndex;
+
+    public Text priceLabel => txtMoney;
+    public Image imgNextVehicle => imgIcon;
+    public RectTransform rectNextVehicle => imgIcon.rectTransform;
 
     private bool canUpgrade;
     public Action OnUpgrade;

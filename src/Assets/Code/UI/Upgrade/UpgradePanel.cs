@@ -24,7 +24,7 @@ public class UpgradePanel : UIPanel
     {
         base.Show(force);
 
-        GameplayPanel gameplayPanel = UIController.Instance.GetPanelOfType(UIPanelType.GAMEPLAY) as GameplayPanel;
+        GameplayPanel gameplayPanel = UIManager.Instance.GetPanelOfType(UIPanelType.GAMEPLAY) as GameplayPanel;
         gameplayPanel.Hide();
     }
 
@@ -32,7 +32,7 @@ public class UpgradePanel : UIPanel
     {
         base.Hide(force, setActive);
 
-        GameplayPanel gameplayPanel = UIController.Instance.GetPanelOfType(UIPanelType.GAMEPLAY) as GameplayPanel;
+        GameplayPanel gameplayPanel = UIManager.Instance.GetPanelOfType(UIPanelType.GAMEPLAY) as GameplayPanel;
         gameplayPanel.Show();
 
         foreach (UpgradeInfoUI info in infoUIList)

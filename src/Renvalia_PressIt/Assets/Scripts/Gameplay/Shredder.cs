@@ -67,7 +67,7 @@ public class Shredder : MonoBehaviour
         else
         {
             scrapGenPoint.position = scrapPath[0].position;
-            GenerateScrapContainer();
+            GenerateScrapContainer(collectable.Parameters);
             var scrapContainer = GameObject.Find(collectable.Parameters.name);
             var cont = scrapContainer.GetComponent<ScrapContainer>();
             var cube = (CollactableCube)collectable;
@@ -82,14 +82,13 @@ public class Shredder : MonoBehaviour
 
     private bool CheckExistingContainer(ICollectable collectable)
     {
-        return allCollectedScrapParameters.Contains(collectable.Parameters as ScrapContainerParameters);
+        return allCollectedScrapParameters.Contains(collectable.Parameters);
     }
 
-    void GenerateScrapContainer()
+    void GenerateScrapContainer(ScrapContainerParameters parameters)
     {
         var scrapContainer = Instantiate(scrapContainerPrefab, scrapGenPoint.position, scrapGenPoint.rotation);
-        var parameters = scrapContainer.Parameters;
-        parameters.name = "scrap" + (allCollectedScrapParameters.Count + 1);
+        allCollectedScrapParameters.Add(parameters);
         scrapContainer.Parameters = parameters;
         scrapContainer.Construct();
         scrapContainer.WayPoints = scrapPath;

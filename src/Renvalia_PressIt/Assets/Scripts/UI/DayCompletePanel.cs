@@ -18,12 +18,12 @@ public class DayCompletePanel : UIPanel
         if (Active == true)
             return;
 
-        day = Reference.day;
+        day = PlayerPrefsController.GetInt(PlayerPrefsKeys.CurrentDay);
 
         base.Show(force);
         Signals.Get<DayCompleteSignal>().AddOnce(() =>
         {
-            Utils.DelayTime(0.5f, () =>
+            Utility.DelayTime(0.5f, () =>
             {
                 OnClose?.Invoke();
                 Game.Instance.LoadScene(true, false);

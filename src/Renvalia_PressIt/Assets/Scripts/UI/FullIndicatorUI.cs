@@ -13,7 +13,7 @@ public class FullIndicatorUI : IndicatorUI
 
         rectTransform.DOLocalMoveY(0, 0.2f).OnComplete(() =>
         {
-            Utils.DelayTime(0.8f, () =>
+            Utility.DelayTime(0.8f, () =>
             {
                 rectTransform.DOLocalMoveY(800f, 0.2f).OnComplete(() =>
                 {

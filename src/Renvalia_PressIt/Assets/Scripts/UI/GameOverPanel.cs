@@ -31,13 +31,13 @@ public class GameOverPanel : UIPanel
         fail.rectTransform.offsetMax = new Vector2(currentOffsetX, -1000f);
         fail.rectTransform.DOAnchorPos(new Vector2(0f, -200f), 0.6f).OnComplete(() =>
         {
-            Utils.DelayTime(0.5f, () =>
+            Utility.DelayTime(0.5f, () =>
             {
                 fail.rectTransform.sizeDelta = new Vector2(500f, 500f);
                 fail.sprite = GameReferenceManager.gameOverSprites[1];
             });
 
-            Utils.DelayTime(2f, () =>
+            Utility.DelayTime(2f, () =>
             {
                 OnClose?.Invoke();
                 Game.Instance.LoadScene(true, false);

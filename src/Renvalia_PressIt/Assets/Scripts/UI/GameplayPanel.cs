@@ -11,6 +11,8 @@ public class GameplayPanel : UIPanel
     [SerializeField] private RectTransform _nextDayRect;
     private int _lastIndex = 0;
 
+    public ProgressBarUI ProgressBarUI => _progressBarUI;
+
     public override void Init()
     {
         base.Init();
@@ -46,7 +48,7 @@ public class GameplayPanel : UIPanel
         DOTween.To(() => _lastIndex, x => _lastIndex = x, 1, 0.7f).OnComplete(() =>
         {
             _nextDayTrigger.gameObject.SetActive(true);
-            if (Reference.day == 1)
+            if (PlayerPrefsController.GetInt(PlayerPrefsKeys.CurrentDay) == 1)
                 TutorialController.Instance.NextStep();
         });
     }
@@ -56,9 +58,19 @@ public class GameplayPanel : UIPanel
         DOTween.To(() => _lastIndex, x => _lastIndex = x, 0, 0.3f).OnComplete(() => _nextDayTrigger.gameObject.SetActive(false));
     }
 
+    public void OnDayStart()
+    {
+        HideNextButton();
+    }
+
+    public void HideInstantly()
+    {
+        Hide(true);
+    }
+
     public void OnNextButton()
     {
-        Utils.DelayTime(0.6f, () =>
+        Utility.DelayTime(0.6f, () =>
         {
             _nextDayRect.gameObject.GetComponent<ButtonSelectAnim>().Realese();
         });

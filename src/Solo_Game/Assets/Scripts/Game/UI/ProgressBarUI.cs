@@ -75,7 +75,7 @@ public class ProgressBarUI : MonoBehaviour
         dayText.text = Mathf.CeilToInt(fillPercent) + "%";
     }
 
-    private void UpdateFill(float fillPercent, float? oldPercent = null, float duration = 0.1f, Ease ease = Ease.OutCubic)
+    public void UpdateFill(float fillPercent, float? oldPercent = null, float duration = 0.1f, Ease ease = Ease.OutCubic)
     {
         float start = oldPercent ?? imgFillMask.fillAmount;
         float end = fillPercent;

@@ -36,6 +36,12 @@ public class ProgressionUI : MonoBehaviour
         imgNextStage.sprite = iconNextStage;
     }
 
+    public void Refresh()
+    {
+        var (itemCount, indexCurrent, iconNextStage) = LevelController.Instance.GetProgressionSettings();
+        Init(itemCount, indexCurrent, iconNextStage);
+    }
+
     public void Show(System.Action callback)
     {
         cg.alpha = 0;

@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class CarControllerVisual
+{
+    public Vector3 acceleration;
+    public Vector3 RollAxis;
+}

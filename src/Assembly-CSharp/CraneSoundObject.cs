@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class CraneSoundObject : MonoBehaviour
+{
+    [SerializeField] private AudioSource engineStopSound;
+
+    public AudioSource EngineStopSound => engineStopSound;
+}

@@ -1,0 +1,12 @@
+using System;
+
+[Serializable]
+public class FlightFinishSwipeScrollLocation
+{
+    public bool IsOpened;
+
+    public void Reset()
+    {
+        IsOpened = false;
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class HandlingData
+{
+    public float forwardSpeed;
+    public float backwardSpeed;
+}

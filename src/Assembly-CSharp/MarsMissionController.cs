@@ -1,0 +1,6 @@
+using System;
+
+public static class MarsMissionController
+{
+    public static Action<int> OnAsteroidPoor;
+}

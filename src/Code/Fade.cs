@@ -1,0 +1,6 @@
+using System;
+
+public static class Fade
+{
+    public static Action onFaded;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface ICollector
+{
+    Transform GetTransform();
+    Collider GetCollider();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GameButton : MonoBehaviour
+{
+    public ButtonType buttonType;
+}

@@ -1,0 +1,4 @@
+public class LevelData
+{
+    public int levelNumber;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class MovementManager
+{
+    public float horizontalMovement;
+    public float verticalMovement;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static class GameReferenceManager
+{
+    public static Sprite[] gameOverSprites;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ItemBase : MonoBehaviour
+{
+    public Vector3 directionToPlayer;
+}

@@ -1,0 +1,4 @@
+public static class ResourcePaths
+{
+    public const string BootsPrefab = "Prefabs/Boots";
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Cache
+{
+    public static T Get<T>(GameObject gameObject)
+    {
+        if (!Store<T>.Components.TryGetValue(gameObject, out T component))
+            Store<T>.Components[gameObject] = component = gameObject.GetComponent<T>();
+
+        return component;
+    }
+
+    private static class Store<T>
+    {
+        public static readonly Dictionary<GameObject, T> Components = new Dictionary<GameObject, T>();
+    }
+}
