@@ -12,6 +12,19 @@ public class CraneController : VehicleController
 			this.wheelF1,
 			this.wheelF2
 		};
+		this.inputHandler.OnInputDown += delegate(Vector3 point)
+		{
+			this.inputStartPoint = point;
+		};
+		this.inputHandler.OnInputUpdate += delegate(Vector3 point)
+		{
+			this.UpdateState(point - this.inputStartPoint);
+		};
+		this.inputHandler.OnInputUp += delegate()
+		{
+			this.SlowDown(this.slowDownSpeed);
+		};
+		this.inputHandler.OnInputEnd += this.ForceBreak;
 	}
 
 	protected override void UpdateState(Vector3 inputDelta)
@@ -361,6 +374,8 @@ public class CraneController : VehicleController
 	private Vector3 localEulerAnglesBeforeBreak;
 
 	private Vector3 wheelSteer;
+
+	private Vector3 inputStartPoint;
 
 	private bool carBreakAnim;
 

@@ -35,6 +35,8 @@ public class LevelController : MonoBehaviour
         {
             GetComponent<LoadingPanelController>().HideLoadingPanel();
         }
+
+        LoadLocation(true);
     }
 
     private void Subscribtions()

@@ -12,7 +12,7 @@ public class GameManager : MonoBehaviour
     [SerializeField] private TextMeshProUGUI moneyCountText;
     [SerializeField] private CabinObjects cabinObjects;
     [SerializeField] private JunkManager junkManager;
-    [SerializeField] private MovementManager movementManager;
+    [SerializeField] private MovementManager movementManager = new MovementManager();
 
     private int money=0;
     private OnGetMoney onGetMoney;

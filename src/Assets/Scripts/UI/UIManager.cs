@@ -108,6 +108,8 @@ public partial class UIManager : MonoBehaviour
             sceneLoadingPanel,
             dayCompletePanel
         };
+
+        allPanels.ForEach(x => x.Init());
     }
 
     public void HideAllPanels(bool force = false)
