@@ -36,16 +36,17 @@ public class DiggerController : VehicleController
         else if (input.Previous.magnitude > 0)
             inputHandler.TurnWheels(input.Previous);
 
-        if (wheelBase == WheelBase.none)
-            return;
-
         Vector3 inputVector = transform.InverseTransformVector(new Vector3(input.Current.x, 0, input.Current.y));
         angleSigned = Vector3.SignedAngle(Vector3.forward, inputVector, Vector3.up);
         angle = Vector3.Angle(Vector3.forward, inputVector);
 
         UpdateState(inputVector);
 
+        if (wheelBase == WheelBase.none)
+            return;
+
         rotationStep = Mathf.Lerp(rotationStep, maxRotationStep, rotationStepLerpSpeed);
+        Steer(inputVector);
 
         if (angle < 90)
         {

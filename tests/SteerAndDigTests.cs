@@ -1,0 +1,139 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using static FirstScene;
+
+// J1 steer by touch, J2 dig: drags and taps through InputControl on the first scene, with a digger, a helicopter and tiles added.
+public class SteerAndDigTests
+{
+    static InputControl Input => GameObject.Find("InputControl").GetComponent<InputControl>();
+
+    static float F(object o, string name) =>
+        (float)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+
+    static void Drag(float dx, float dy, float x = 540, float y = 960) => EngineHost.Drag(new Vector2(x, y), new Vector2(x + dx, y + dy), 10);
+
+    static void Tap()
+    {
+        EngineHost.Touch(new Vector2(540, 960), TouchPhase.Began);
+        EngineHost.Step();
+        EngineHost.Touch(new Vector2(540, 960), TouchPhase.Ended);
+        EngineHost.Run(1f);
+    }
+
+    static Transform Digger(float z)
+    {
+        var go = Go("Digger");
+        go.transform.position = new Vector3(0, 2, z);
+        Add<DiggerController>(go, "rBody", Add<Rigidbody>(go), "moveSpeed", 5f, "maxRotationStep", 100f, "rotationStepLerpSpeed", 0.1f,
+            "input", Input, "inputHandler", Add<CarInputHandler>(go, "wheels", new List<Transform>()), "child", Go("Child", go.transform),
+            "digPoint", Go("DigPoint", go.transform), "breakCurve", new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)), "layerMaskDig", (LayerMask)(-1));
+        return go.transform;
+    }
+
+    static DiggingTile[] Tiles()
+    {
+        var group = Go("Group");
+        var tiles = new DiggingTile[2];
+        for (int i = 0; i < 2; i++)
+        {
+            var root = Go("Root" + i, group.transform);
+            root.transform.position = new Vector3(0, 0, 40 + i * 10);
+            var tile = Go("Tile" + i, root.transform);
+            Add<BoxCollider>(tile).size = new Vector3(8, 1, 8);
+            Add<Noise>(tile);
+            tiles[i] = Add<DiggingTile>(tile);
+        }
+        Add<DiggingTileGroup>(group, "GroupID", "dig", "tiles", tiles);
+        return tiles;
+    }
+
+    [Fact]
+    public void EachDragTurnsAndMovesTheDiggerTheWayItPoints()
+    {
+        TestScene.LoadFirst();
+        var digger = Digger(0);
+
+        Drag(200, 300);
+        Assert.InRange(digger.eulerAngles.y, 15f, 34f);
+        Assert.True(digger.position.z > 0.5f);
+        Assert.True(GameManager.Instance.MovementManager.horizontalMovement > 0);
+
+        Drag(300, 0, 100, 300);
+        Assert.InRange(digger.eulerAngles.y, 60f, 90f);
+        Assert.True(digger.position.x > 0.5f);
+    }
+
+    [Theory]
+    [InlineData(40f, 0)]
+    [InlineData(100f, -1)]
+    public void TapsDigTheTileBelowTheDiggerAndItStaysDugAfterRestart(float z, int dug)
+    {
+        TestScene.LoadFirst();
+        var tiles = Tiles();
+        Digger(z);
+
+        Tap();
+        Assert.Equal(dug < 0 ? 1f : 0.4f, tiles[0].transform.localScale.y, 3);
+        Assert.Equal(dug < 0 ? 0f : 0.3f, F(tiles[0].GetComponent<Noise>(), "amplitude"));
+        Tap();
+        tiles[0].transform.parent.parent.gameObject.SetActive(false);
+        tiles = Tiles();
+        EngineHost.Step();
+
+        for (int i = 0; i < 2; i++)
+            Assert.Equal(i != dug, tiles[i].transform.parent.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void HelicopterHoversOverTheGroundSpinsItsRotorAndFliesTowardTheDrag()
+    {
+        TestScene.LoadFirst();
+        var ground = Go("Ground");
+        ground.transform.position = new Vector3(0, -0.5f, 60);
+        Add<BoxCollider>(ground).size = new Vector3(50, 1, 50);
+        var go = Go("Heli");
+        go.transform.position = new Vector3(0, 4.5f, 60);
+        var child = Go("Child", go.transform).transform;
+        var magnet = Go("Magnet", go.transform).transform;
+        var rotor = Go("Rotor", child).transform;
+        Add<HelicopterController>(go, "rBody", Add<Rigidbody>(go), "moveSpeed", 5f, "maxRotationStep", 100f, "rotationStepLerpSpeed", 0.1f,
+            "input", Input, "inputHandler", Add<CarInputHandler>(go, "wheels", new List<Transform>()), "child", child, "holder", Go("Holder", child),
+            "magnetTrans", magnet, "maxHeightPoint", Go("Max", go.transform), "rotorBig", rotor, "rotorSmall", Go("RotorS", child),
+            "magnetLine", Add<LineRenderer>(go), "driftLerpSpeed", 2f, "sideDriftScale", 10f, "height", 5f, "rotorSpeed", 0.5f);
+
+        EngineHost.Touch(new Vector2(540, 960), TouchPhase.Began);
+        EngineHost.Step();
+        EngineHost.Touch(new Vector2(840, 1260), TouchPhase.Moved);
+        EngineHost.Run(0.5f);
+
+        Assert.Equal(2f, go.transform.position.y, 1);
+        Assert.Equal(-2f, magnet.localPosition.y, 1);
+        Assert.NotEqual(0f, rotor.localEulerAngles.z);
+        Assert.True(go.transform.position.z > 62 && go.transform.position.x > 0);
+        Assert.InRange(go.transform.eulerAngles.y, 1f, 45f);
+    }
+
+    [Theory]
+    [InlineData(GameMode.Story, 0f, true)]
+    [InlineData(GameMode.Story, 50f, false)]
+    [InlineData(GameMode.finalMission, 50f, true)]
+    public void CraneSpeedLimitFollowsTheCarriedWeightAndHumanWalksOnlyWhenActive(GameMode mode, float weight, bool human)
+    {
+        TestScene.LoadFirst();
+        Set(GameSessionController.Instance, "currentGameMode", mode);
+        FirstScene.Crane.CraneModel.currentWeight = weight;
+        var walker = GameObject.Find("Human").GetComponent<HumanControl>();
+        if (human)
+            walker.Activate();
+
+        Drag(360, 0);
+
+        var controller = FirstScene.Crane.CraneController;
+        float ratio = mode == GameMode.finalMission ? 1 : Mathf.Pow(0.99f, weight);
+        Assert.True(F(controller, "localForwardSpeed") > 1);
+        Assert.Equal(F(controller, "localForwardSpeed") * ratio, F(controller, "onlyLocalSpeed"), 3);
+        Assert.Equal(human, walker.transform.eulerAngles.y > 45);
+        Assert.Equal(human, walker.transform.position.x > -2.95f);
+    }
+}
