@@ -71,7 +71,7 @@ public partial class MagnetTrigger : MonoBehaviour, ICollector
         var item = other.GetComponentInParent<CollactableCube>();
         bool hasCollectable = item != null;
         bool isCollectable = hasCollectable && !item.IsCollected;
-        bool isEnoughSpace = allCollectedItems.IndexOf(null) != -1;
+        bool isEnoughSpace = allCollectedItems.FindAll(x => x == null).Count > collectQueue.Count;
 
         if (!hasCollectable || !isCollectable)
             return;

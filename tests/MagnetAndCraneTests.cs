@@ -1,0 +1,145 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// J3 magnet pickup and crane load, J10 crane session end, J11 boarding cranes.
+public class MagnetAndCraneTests
+{
+    private static void IntoMagnet(params CollactableCube[] cubes)
+    {
+        foreach (var cube in cubes)
+            cube.transform.position = FirstScene.Crane.MagnetTransform.position;
+        EngineHost.Run(0.5f);
+    }
+
+    [Fact]
+    public void MagnetPutsItemsInFreeSlotsAndDropFreesThem()
+    {
+        TestScene.LoadFirst();
+        var model = FirstScene.Crane.CraneModel;
+        var cubes = FirstScene.Cubes;
+        FirstScene.Crane.MagnetTrigger.MagnetOn();
+
+        IntoMagnet(cubes[0], cubes[1]);
+
+        Assert.Same(model.ItemSlots[0], cubes[0].transform.parent);
+        Assert.Same(model.ItemSlots[1], cubes[1].transform.parent);
+        Assert.Equal(40f, model.currentWeight);
+        Assert.True(model.CanTakeItem(cubes[2]));
+        Assert.Null(GameObject.Find("FullIndicator"));
+
+        FirstScene.Crane.MagnetTrigger.DropAllCollected();
+        IntoMagnet(cubes[2]);
+
+        Assert.Same(model.ItemSlots[0], cubes[2].transform.parent);
+        Assert.Equal(70f, model.currentWeight);
+    }
+
+    [Fact]
+    public void APileBiggerThanTheFreeSlotsFillsTheCraneAndLeavesTheRestUncollectable()
+    {
+        TestScene.LoadFirst();
+        var model = FirstScene.Crane.CraneModel;
+        var cubes = FirstScene.Cubes;
+        FirstScene.Set(cubes[2], "_weight", 60f);
+        var extra = FirstScene.Cube("Extra", 3, 10, new Vector3(30, 0, 30));
+        EngineHost.Step();
+        FirstScene.Crane.MagnetTrigger.MagnetOn();
+
+        IntoMagnet(cubes[0], cubes[1], cubes[2], extra);
+
+        Assert.Same(model.ItemSlots[2], cubes[2].transform.parent);
+        Assert.False(extra.IsCollected);
+        Assert.Equal("NotCollectedItemsGO", extra.transform.parent.name);
+        Assert.Equal(100f, model.currentWeight);
+        Assert.True(model.Overload());
+        Assert.False(model.CanTakeItem(extra));
+        Assert.NotNull(GameObject.Find("FullIndicator"));
+    }
+
+    [Fact]
+    public void EngineStopTimerEndsTheSessionOnTheEndPanel()
+    {
+        TestScene.LoadFirst();
+        UILib.callback = null;
+        var cabins = GameManager.Instance.CabinObjects.cabinObjects;
+        Assert.True(cabins[0].activeSelf);
+        Assert.False(cabins[1].activeSelf);
+
+        EngineHost.Run(22.8f);
+        Assert.False(GameManager.Instance.IsGameOver);
+        Assert.True(FirstScene.Crane.CraneController.CraneSoundObject.EngineStopSound.isPlaying);
+
+        EngineHost.Run(0.4f);
+        Assert.True(GameManager.Instance.IsGameOver);
+        Assert.False(FirstScene.Crane.CraneController.enabled);
+        Assert.Null(GameObject.Find("GameplayPanel"));
+        Assert.NotNull(GameObject.Find("EndPanel"));
+        Assert.Null(UILib.callback);
+
+        EngineHost.Run(1.6f);
+        Assert.NotNull(UILib.callback);
+        Assert.Null(Fade.onFaded);
+    }
+
+    // A crane prefab flown by a HelicopterController (ResetCrane levels it).
+    private static Crane HeliPrefab(int id)
+    {
+        Crane crane = null;
+        var input = GameObject.Find("InputControl").GetComponent<InputControl>();
+        EngineHost.Prefab("Crane" + id, root =>
+        {
+            crane = FirstScene.CraneObject("Crane" + id, root.transform, id);
+            var t = crane.transform;
+            var child = FirstScene.Go("Child", t).transform;
+            child.localEulerAngles = new Vector3(20, 0, 10);
+            var heli = FirstScene.Add<HelicopterController>(crane.gameObject, "input", input, "inputHandler", crane.InputHandler,
+                "child", child, "holder", FirstScene.Go("Holder", t).transform, "rotorBig", FirstScene.Go("RotorBig", t).transform,
+                "rotorSmall", FirstScene.Go("RotorSmall", t).transform, "wheelBase", 2);
+            FirstScene.Set(crane, "vehicleController", heli);
+        });
+        return crane;
+    }
+
+    [Fact]
+    public void PlayerBoardsASpawnedCraneSwapsItOnUpgradeAndGetsOut()
+    {
+        TestScene.LoadFirst();
+        var player = FirstScene.Player;
+        var prefabs = new List<Crane> { HeliPrefab(0), HeliPrefab(1), HeliPrefab(2) };
+        FirstScene.Set(player, "cranePrefabs", prefabs);
+        var human = GameObject.Find("Human").GetComponent<HumanInputHandler>();
+
+        player.EnableParticle(false);
+        player.SpawnCrane();
+        var crane = player.craneController.GetComponent<Crane>();
+        Assert.Equal("SpawnPoint", crane.transform.parent.name);
+        Assert.True(crane.InputHandler.IsActive);
+        Assert.False(human.IsActive);
+        Assert.False(crane.transform.Find("Body/Snow").gameObject.activeSelf);
+        Assert.True(crane.transform.Find("Body/Dust").gameObject.activeSelf);
+
+        var magnet = ScriptableObject.CreateInstance<MagnetUpgrade>();
+        player.Upgrade(magnet, FirstScene.Asset<CraneUpgrade>("L2", "level2", true));
+        Assert.Equal(1, player.craneController.CraneID);
+        player.Upgrade(magnet, FirstScene.Asset<CraneUpgrade>("L3", "level3", true));
+        Assert.Equal(2, player.craneController.CraneID);
+        Assert.All(prefabs, x => Assert.True(x != null));
+        crane = player.craneController.GetComponent<Crane>();
+        Assert.True(crane.InputHandler.IsActive);
+
+        player.ArrowPointTo(2, FirstScene.Cubes[0].transform, Color.red);
+        player.HideArrow(1);
+        Assert.NotNull(GameObject.Find("Arrow"));
+        player.HideArrow(2);
+        Assert.Null(GameObject.Find("Arrow"));
+
+        crane.transform.position = new Vector3(4, 0, 9);
+        player.ResetCrane();
+        EngineHost.Run(1f);
+        Assert.True(human.IsActive);
+        Assert.Equal(new Vector3(4, 0, 9), human.transform.position);
+        Assert.False(crane.InputHandler.IsActive);
+        Assert.Equal(Vector3.zero, crane.transform.Find("Child").localEulerAngles);
+    }
+}
