@@ -278,7 +278,10 @@ public static class FirstScene
         var conveyor = Go("Conveyor");
         conveyor.tag = "conveyorMaterial";
         Add<MeshRenderer>(conveyor);
-        var container = EngineHost.Prefab("ScrapContainer", root => Add<ScrapContainer>(root));
+        var products = new List<GameObject>();
+        for (int stage = 1; stage <= 3; stage++)
+            products.Add(EngineHost.Prefab("FinalProduct" + stage, root => Add<FinalProduct>(Add<BoxCollider>(root).gameObject, "stage", stage, "cost", 10 * stage)));
+        var container = EngineHost.Prefab("ScrapContainer", root => Add<ScrapContainer>(root, "_finalProductList", products));
         var path = new List<Transform> { Go("Path0", zone.transform).transform, Go("Path1", zone.transform).transform };
         var shredder = Add<Shredder>(Go("Shredder", zone.transform), "walls", new List<Collider>(), "bladeLeft", Go("BladeLeft", zone.transform).transform,
             "bladeRight", Go("BladeRight", zone.transform).transform, "scrapContainerPrefab", container.GetComponent<ScrapContainer>(),
@@ -296,6 +299,9 @@ public static class FirstScene
         var zoneCollider = Add<BoxCollider>(zone);
         zoneCollider.isTrigger = true;
         zoneCollider.size = new Vector3(10, 4, 10);
+        var collector = Go("FinalProductCollector", zone.transform);
+        Add<BoxCollider>(collector).isTrigger = true;
+        Add<FinalProductCollector>(collector);
     }
 
     private static void BuildUpgradeZone()

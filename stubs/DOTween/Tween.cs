@@ -79,7 +79,7 @@ namespace DG.Tweening
             }
         }
 
-        public void Kill(bool complete = false)
+        internal void Kill(bool complete = false)
         {
             if (killed)
             {
@@ -293,6 +293,15 @@ namespace DG.Tweening
             live.Clear();
             pending.Clear();
             ticking = false;
+        }
+    }
+
+    // DOTween's Kill is an extension method: killing a null tween does nothing.
+    public static class TweenExtensions
+    {
+        public static void Kill(this Tween t, bool complete = false)
+        {
+            if (t != null) t.Kill(complete);
         }
     }
 

@@ -15,7 +15,7 @@ public class ScrapContainer : MonoBehaviour
     private float groupGenerateIntense = 0.25f;
     private int groupCount;
     private int completedGroups;
-    private List<FinalProduct> _finalProductList;
+    [SerializeField] private List<FinalProduct> _finalProductList;
     private List<int> scrapsInGroup;
     private int scrapForKgTrash = 50;
     private int groupMaxKg = 1000;
@@ -46,12 +46,19 @@ public class ScrapContainer : MonoBehaviour
 
     public float Init(ScrapContainerParameters scrapParameter, List<Transform> scrapPath, Action callback)
     {
+        _scrapParameter = scrapParameter;
+        _scrapPath = scrapPath;
+        _callback = callback;
+        CalcGroupCount();
+        GenerateFinalProducts(CalculateFinalProds());
+        _callback();
         return -1f;
     }
 
     private void CalcGroupCount()
     {
-        
+        scrapsInGroup = cubiesQueue.Select(x => Mathf.CeilToInt(x.Weight / scrapForKgTrash)).ToList();
+        groupCount = scrapsInGroup.Count;
     }
 
     private void GenerateScrapGroup()
@@ -129,6 +136,6 @@ public class ScrapContainer : MonoBehaviour
 
     private void GenerateFinalProducts(List<FinalProduct> prods)
     {
-          
+        prods.ForEach(x => Instantiate(x, transform.position, transform.rotation));
     }
 }

@@ -28,6 +28,7 @@ public class Shredder : MonoBehaviour
         
         allCollectedScrapParameters = new List<ScrapContainerParameters>();
         scrapContainerDelay = 2;
+        queueIsEmpty = true;
     }
 
     void Update()
@@ -97,12 +98,16 @@ public class Shredder : MonoBehaviour
 
     private void QueueTimer(float timer)
     {
+        queueIsEmpty = false;
         queueTimer = DOTween.To(() => timer, x => timer = x, 0, timer).SetUpdate(true).OnComplete(() => OnTimerComplete());
     }
 
     void OnTimerComplete()
     {
         PressAnim();
+        queueIsEmpty = allCollectedScrapParameters.Count == 0;
+        if (!queueIsEmpty)
+            QueueTimer(scrapContainerDelay);
     }
 
     private void PressAnim()
@@ -110,6 +115,7 @@ public class Shredder : MonoBehaviour
         PlayParticles(true);
         var scrapContainer = GameObject.Find(allCollectedScrapParameters[0].name);
         var cont = scrapContainer.GetComponent<ScrapContainer>();
+        allCollectedScrapParameters.RemoveAt(0);
         var transformList = new List<Transform>();
         cont.cubiesQueue.ForEach(x => transformList.Add(x.transform));
 
@@ -123,6 +129,7 @@ public class Shredder : MonoBehaviour
                 x.parent = null;
                 Destroy(x.gameObject);
             });
+            cont.Init(cont.Parameters, scrapPath, () => Destroy(cont.gameObject));
         });
     }
 
