@@ -71,6 +71,9 @@ public class UpgradeZone : MonoBehaviour
         upgradePanel.UpgradeElementUI.btnUpgrade.onClick.RemoveAllListeners();
         upgradePanel.UpgradeElementUI.btnUpgrade.onClick.AddListener(delegate
         {
+            upgradeNext = magnetUpgradeIndex < magnetUpgrades.Count - 1 ? magnetUpgrades[magnetUpgradeIndex + 1] : null;
+            upgrade = magnetUpgrades[magnetUpgradeIndex];
+            canUpgrade = (upgradeNext != null) && GameManager.Instance.CheckPrice(GetPrice());
             Upgrade();
 
             if(canUpgrade)

@@ -18,6 +18,7 @@ public class UpgradePanel : UIPanel
 
     public override void Init()
     {
+        infoUIList = new List<UpgradeInfoUI>();
     }
 
     public override void Show(bool force = false)
@@ -50,11 +51,24 @@ public class UpgradePanel : UIPanel
     {
         infoUIList = new List<UpgradeInfoUI>();
 
+        foreach (KeyValuePair<Sprite, int> pair in info)
+        {
+            UpgradeInfoUI infoUI = Instantiate(upgradeInfoUI, upgradeInfoUI.transform.parent);
+            infoUI.Init(pair.Key, pair.Value);
+            infoUIList.Add(infoUI);
+        }
+
         StartCoroutine(IE_UpdateInfo());
     }
 
     IEnumerator IE_UpdateInfo()
     {
         yield return null;
+
+        for (int i = 0; i < infoUIList.Count; i++)
+        {
+            infoUIList[i].gameObject.SetActive(true);
+            infoUIList[i].FadeIn(new Vector2(0, -100 * i), .5f);
+        }
     }
 }
