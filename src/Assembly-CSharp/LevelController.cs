@@ -36,6 +36,7 @@ public class LevelController : MonoBehaviour
             GetComponent<LoadingPanelController>().HideLoadingPanel();
         }
 
+        _currentLocationIndex = PlayerPrefsController.GetInt(PlayerPrefsKeys.CurrentLevel);
         LoadLocation(true);
     }
 

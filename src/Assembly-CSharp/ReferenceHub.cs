@@ -5,7 +5,7 @@ using UnityEngine;
 public static class ReferenceHub
 {
     public static PlayerActiverControlController PlayerActiverControlController;
-    public static AlarmUISwitch AlarmUISwitch;
+    public static AlarmUISwitch AlarmUISwitch => UnityEngine.Object.FindObjectOfType<AlarmUISwitch>(true);
     public static BoatController BoatController;
     public static FlightFinishScrollingAndSwipe FlightFinishScrollingAndSwipe;
     public static MajorUIController UIController;
@@ -25,10 +25,6 @@ public class PlayerActiverControlController : MonoBehaviour
 
 public class AlarmUISwitch : MonoBehaviour
 {
-    private void Awake()
-    {
-        ReferenceHub.AlarmUISwitch = this;
-    }
 }
 
 public class BoatController : MonoBehaviour
@@ -97,6 +93,8 @@ public class MarsLocationConsequencesController : MonoBehaviour
 {
     [SerializeField] private GameObject consequencesPanel;
 
+    private Action _onClose;
+
     private void Awake()
     {
         ReferenceHub.MarsLocationConsequencesController = this;
@@ -104,7 +102,14 @@ public class MarsLocationConsequencesController : MonoBehaviour
 
     public void OpenConsequences(Action callback)
     {
+        _onClose = callback;
         consequencesPanel.SetActive(true);
-        callback?.Invoke();
+    }
+
+    // The consequences panel's continue button.
+    public void CloseConsequences()
+    {
+        consequencesPanel.SetActive(false);
+        _onClose?.Invoke();
     }
 }

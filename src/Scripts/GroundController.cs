@@ -18,6 +18,11 @@ public class GroundController : MonoBehaviour
 
     public GameObject GroundContainer => _groundContainer;
 
+    private void Awake()
+    {
+        _allTiles.AddRange(GetComponentsInChildren<GroundTile>());
+    }
+
     public void GetLocationEnvironmentData(int day, out LocationEnvironmentData data)
     {
         data = _environmentData.Find(x => x.Day == day);
@@ -191,8 +196,9 @@ public class GroundController : MonoBehaviour
 
         foreach (var item in items)
         {
-            item.ItemChildTransform.SetParent(transform);
-            DestroyAnim(item.ItemChildTransform, ()=>Destroy(item.Item));
+            var child = item.ItemChildTransform;
+            child.SetParent(transform);
+            DestroyAnim(child, ()=>Destroy(item.Item));
         }
 
         _createdBorderItems.Clear();

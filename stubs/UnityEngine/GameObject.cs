@@ -123,6 +123,9 @@ namespace UnityEngine
             return default;
         }
 
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
+            Tree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+
         static IEnumerable<GameObject> Live() => EngineHost.objects.Where(g => !g.asset && !g.destroyed && g.activeInHierarchy);
 
         public static GameObject Find(string name) => Live().FirstOrDefault(g => g.name == name);

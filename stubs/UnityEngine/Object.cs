@@ -37,10 +37,12 @@ namespace UnityEngine
             EngineHost.pendingDestroys.Add((o, EngineHost.time + t));
         }
 
-        public static T FindObjectOfType<T>() where T : Object
+        public static T FindObjectOfType<T>() where T : Object => FindObjectOfType<T>(false);
+
+        public static T FindObjectOfType<T>(bool includeInactive) where T : Object
         {
             foreach (var g in EngineHost.objects)
-                if (!g.asset && !g.destroyed && g.activeInHierarchy)
+                if (!g.asset && !g.destroyed && (includeInactive || g.activeInHierarchy))
                     foreach (var c in g.components)
                         if (c is T t) return t;
             return null;

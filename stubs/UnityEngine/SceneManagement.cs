@@ -47,13 +47,11 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation UnloadSceneAsync(string sceneName)
         {
             var s = EngineHost.scenes.LastOrDefault(x => x.name == sceneName);
-            if (s != null)
-            {
-                foreach (var g in new Scene { data = s }.GetRootGameObjects()) Object.Destroy(g);
-                s.loaded = false;
-                EngineHost.scenes.Remove(s);
-                if (EngineHost.activeScene == s) EngineHost.activeScene = EngineHost.scenes.FirstOrDefault() ?? s;
-            }
+            if (s == null) throw new System.ArgumentException("Scene to unload is invalid");
+            foreach (var g in new Scene { data = s }.GetRootGameObjects()) Object.Destroy(g);
+            s.loaded = false;
+            EngineHost.scenes.Remove(s);
+            if (EngineHost.activeScene == s) EngineHost.activeScene = EngineHost.scenes.FirstOrDefault() ?? s;
             return new AsyncOperation { progress = 1, isDone = true };
         }
 

@@ -43,6 +43,11 @@ public  class CollactableCube: MonoBehaviour, ICollectable {
 
 	private GameObject magnetDef;
 
+	private void Start()
+	{
+		LevelProgress.AddToJunkCounter(_weight);
+	}
+
 	public Sprite Icon
 	{
 		get { return _icon; }
@@ -109,6 +114,7 @@ public  class CollactableCube: MonoBehaviour, ICollectable {
 	{
 		collected = true;
 		collectProcessIsStarted = true;
+		LevelProgress.OnCollected(_weight);
 	}
 
 	public void MoveItemToSlot(Transform slot)
