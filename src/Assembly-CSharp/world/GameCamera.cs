@@ -63,6 +63,7 @@ public class GameCamera : MonoBehaviour
 
     private void UpdatePosition(Vector3 newPosition)
     {
+        transform.position = newPosition;
     }
 
     public float GetLocalEularYAngle()
@@ -125,6 +126,7 @@ public class GameCamera : MonoBehaviour
             transform.DOMove(_borderOffsetPos, 0.5f).SetUpdate(UpdateType.Late));
         sequence.Insert(0,
             transform.DORotate(_borderOffsetRot, 0.5f).SetUpdate(UpdateType.Late));
+        sequence.OnUpdate(() => onUpdateAction());
         sequence.OnComplete(() => callback());
     }
 

@@ -19,7 +19,7 @@ public class GameController : MonoBehaviour
 
     public void SetDay()
     {
-        PlayerPrefsController.SetInt(PlayerPrefsKeys.CurrentDay, currentDayIndex);
+        PlayerPrefsController.SetInt(PlayerPrefsKeys.CurrentDay, currentDayIndex + 1);
     }
 
     public void SetDangerLocation()

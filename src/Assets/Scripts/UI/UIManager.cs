@@ -38,7 +38,7 @@ public partial class UIManager : MonoBehaviour
     #region UIPanel
     private void Show(UIPanel uiPanel, bool force = false)
     {
-        allPanels.ForEach(x => x.Hide(force));
+        allPanels.FindAll(x => x != uiPanel).ForEach(x => x.Hide(force));
         uiPanel.Show(force);
     }
 

@@ -7,7 +7,7 @@ public class FullIndicatorUI : IndicatorUI
 {
     public override void Show(Action callback)
     {
-        base.Show(callback);
+        base.Show();
 
         rectTransform.DOLocalMoveY(0f, 0f);
 

@@ -14,6 +14,7 @@ public abstract class IndicatorUI : MonoBehaviour
     {
         gameObject.SetActive(true);
         canvasGroup.alpha = 0;
+        canvasGroup.DOFade(1f, 0.4f).OnComplete(() => callback?.Invoke());
     }
 
     public void Hide()

@@ -72,7 +72,8 @@ public class ProgressBarUI : MonoBehaviour
     private void OnProgressUpdate(float fillPercent)
     {
         Debug.LogError($"{fillPercent}");
-        dayText.text = Mathf.CeilToInt(fillPercent) + "%";
+        imgFillMask.fillAmount = fillPercent;
+        dayText.text = Mathf.CeilToInt(fillPercent * 100) + "%";
     }
 
     public void UpdateFill(float fillPercent, float? oldPercent = null, float duration = 0.1f, Ease ease = Ease.OutCubic)
