@@ -78,7 +78,7 @@ public class ScreensAndCameraTests
     }
 
     [Fact]
-    public void NextDayButtonLoadsOnBehindTheLoadingPanel()
+    public void NextDayButtonRunsTheLevelsDayComplete()
     {
         TestScene.LoadFirst();
         UIManager.Instance.HideAllPanels(true);
@@ -92,7 +92,7 @@ public class ScreensAndCameraTests
         EngineHost.Run(1f);
 
         Assert.Equal(1, pressed);
-        Assert.Equal(new[] { "SceneLoadingPanel" }, Array.FindAll(Panels, On));
+        Assert.Equal(new[] { "GameplayPanel" }, Array.FindAll(Panels, On));
         Assert.False(On("NextDayTrigger"));
         Assert.True(On("AlarmUISwitch"));
     }

@@ -173,7 +173,8 @@ namespace UnityEngine
                 }
             var old = pairs;
             pairs = new HashSet<(Collider, Collider)>(now);
-            foreach (var p in old.Where(p => !pairs.Contains(p)).ToList())
+            // As in Unity, a collider disabled or destroyed inside a trigger sends no exit.
+            foreach (var p in old.Where(p => !pairs.Contains(p) && cols.Contains(p.Item1) && cols.Contains(p.Item2)).ToList())
             {
                 Send(p.Item1, "OnTriggerExit", p.Item2);
                 Send(p.Item2, "OnTriggerExit", p.Item1);

@@ -14,14 +14,13 @@ public class Game : MonoBehaviour
         Instance = this;
     }
 
-    public void LoadScene(bool reload, bool showLoading = true)
+    public void LoadScene(bool reload, bool async = true)
     {
-        if (showLoading)
-            UIManager.Instance.ShowSceneLoadingPanel();
-
-        if (reload)
-            SceneManager.LoadScene(sceneName);
-        else
+        if (!reload)
             LevelController.Instance.OnNextButton();
+        else if (async)
+            SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Single);
+        else
+            SceneManager.LoadScene(sceneName);
     }
 }
