@@ -20,7 +20,6 @@ namespace UnityEngine.SceneManagement
     {
         internal SceneData data;
         public string name => data?.name;
-        public bool isLoaded => data != null && data.loaded;
 
         public GameObject[] GetRootGameObjects()
         {
