@@ -13,7 +13,8 @@ public static class FirstScene
     public const string Name = "SampleScene";
     public const string LocationName = "Location1";
 
-    public static Crane Crane;
+    // The player's crane, spawned by Player from its prefabs.
+    public static Crane Crane => Player.craneController.GetComponent<Crane>();
     public static Player Player;
     public static List<CollactableCube> Cubes;
 
@@ -109,7 +110,7 @@ public static class FirstScene
         BuildUi();
 
         Cubes = new List<CollactableCube> { Cube("Cube1", 1, 20, new Vector3(6, 0, 6)), Cube("Cube2", 1, 20, new Vector3(-6, 0, 6)), Cube("Cube3", 2, 30, new Vector3(0, 0, -8)) };
-        var cabins = new List<GameObject> { Go("Cabin0"), Go("Cabin1") };
+        var cabins = new List<GameObject> { Go("Cabin0"), Go("Cabin1"), Go("Cabin2") };
         Add<GameManager>(Go("GameManager"),
             "moneyCountText", GameObject.Find("MoneyText"),
             "cabinObjects", new CabinObjects { cabinObjects = cabins },
@@ -205,41 +206,52 @@ public static class FirstScene
         return indicator;
     }
 
-    // One crane: Crane, CraneController, CraneModel, its input handler and a magnet (MagnetTrigger) with three slots.
-    public static Crane CraneObject(string name, Transform parent, int craneId = 0)
+    // A crane prefab of one crane level: Crane, CraneModel, its input handler and InputControl, a magnet (MagnetTrigger,
+    // "Magnet Model", on the Ignore Raycast layer) with three slots, a CraneController, and the HelicopterController that flies it.
+    public static Crane CranePrefab(int level)
     {
-        var go = Go(name, parent);
-        var t = go.transform;
-        var body = Go("Body", t).transform;
-        var magnet = Go("Magnet", t);
-        magnet.tag = "Magnet Model";
-        magnet.transform.localPosition = new Vector3(0, 0, 3);
-        var slots = new List<Transform> { Go("Slot0", magnet.transform).transform, Go("Slot1", magnet.transform).transform, Go("Slot2", magnet.transform).transform };
-        var model = Add<CraneModel>(go, "barBone", Go("BarBone", body).transform, "boneMaxPoint", Go("BoneMax", body).transform,
-            "boneMinPoint", Go("BoneMin", body).transform, "barRenderer", Add<SkinnedMeshRenderer>(Go("Bar", body)),
-            "rootBarRenderer", Add<MeshRenderer>(Go("RootBar", body)), "mainArm", Go("MainArm", body).transform,
-            "headArm", Go("HeadArm", body).transform, "craneBody", body, "trails", new List<TrailRenderer>(),
-            "snowParticle", new List<ParticleSystem> { Add<ParticleSystem>(Go("Snow", body)) },
-            "dustparticle", new List<ParticleSystem> { Add<ParticleSystem>(Go("Dust", body)) },
-            "lightSmokeParticle", Add<ParticleSystem>(Go("LightSmoke", body)), "middleSmokeParticle", Add<ParticleSystem>(Go("MiddleSmoke", body)),
-            "heavySmokeParticle", Add<ParticleSystem>(Go("HeavySmoke", body)), "engineSmokeParticle", Add<ParticleSystem>(Go("EngineSmoke", body)),
-            "cables", Add<MeshRenderer>(Go("Cables", body)), "brokenParts", new List<GameObject>(),
-            "hook", Add<Hook>(Go("Hook", magnet.transform), "claws", new List<Transform>()), "itemSlots", slots, "maxKgLimit", 100f);
-        var collider = Add<BoxCollider>(magnet);
-        collider.isTrigger = true;
-        collider.size = new Vector3(2, 2, 2);
-        var trigger = Add<MagnetTrigger>(magnet, "craneModel", model, "magnetCollider", collider,
-            "groundMagnetismParticles", Add<ParticleSystem>(Go("Magnetism", magnet.transform)));
-        var input = Add<CarInputHandler>(go, "wheels", new List<Transform>());
-        var controller = Add<CraneController>(go, "inputHandler", input, "trChild", body, "craneBody", body, "magnetTransform", magnet.transform,
-            "magnetTrigger", trigger, "wheelMaterial", new Material(), "wheelF1", Go("WheelF1", body).transform, "wheelF2", Go("WheelF2", body).transform,
-            "rBody", Add<Rigidbody>(go), "craneID", craneId, "craneSoundObject", Add<CraneSoundObject>(go, "engineStopSound", Add<AudioSource>(go)),
-            "handlingData", new HandlingData { forwardSpeed = 10, backwardSpeed = 6 }, "horsePower", 20f, "forwardSpeedRatio", 0.99f,
-            "backwardSpeedRatio", 0.99f, "speedMaxCaterpillarRotateValue", 5f, "MultiplyDurift", 1f, "carModel", body,
-            "mainArm", model.CraneUpgradeTransform, "barBone", Go("ControllerBarBone", body).transform, "carControllerVisual", new CarControllerVisual());
-        var crane = Add<Crane>(go, "magnetTrigger", trigger, "craneModel", model, "craneController", controller, "inputHandler", input,
-            "vehicleController", controller, "menu", Go("Menu", t));
-        Set(controller, "cranePrefab", crane);
+        Crane crane = null;
+        EngineHost.Prefab("Crane" + level, go =>
+        {
+            var t = go.transform;
+            var body = Go("Body", t).transform;
+            var child = Go("Child", t).transform;
+            var magnet = Go("Magnet", t);
+            magnet.tag = "Magnet Model";
+            magnet.layer = 2;
+            var slots = new List<Transform> { Go("Slot0", magnet.transform).transform, Go("Slot1", magnet.transform).transform, Go("Slot2", magnet.transform).transform };
+            var model = Add<CraneModel>(go, "barBone", Go("BarBone", body).transform, "boneMaxPoint", Go("BoneMax", body).transform,
+                "boneMinPoint", Go("BoneMin", body).transform, "barRenderer", Add<SkinnedMeshRenderer>(Go("Bar", body)),
+                "rootBarRenderer", Add<MeshRenderer>(Go("RootBar", body)), "mainArm", Go("MainArm", body).transform,
+                "headArm", Go("HeadArm", body).transform, "craneBody", body, "trails", new List<TrailRenderer>(),
+                "snowParticle", new List<ParticleSystem> { Add<ParticleSystem>(Go("Snow", body)) },
+                "dustparticle", new List<ParticleSystem> { Add<ParticleSystem>(Go("Dust", body)) },
+                "lightSmokeParticle", Add<ParticleSystem>(Go("LightSmoke", body)), "middleSmokeParticle", Add<ParticleSystem>(Go("MiddleSmoke", body)),
+                "heavySmokeParticle", Add<ParticleSystem>(Go("HeavySmoke", body)), "engineSmokeParticle", Add<ParticleSystem>(Go("EngineSmoke", body)),
+                "cables", Add<MeshRenderer>(Go("Cables", body)), "brokenParts", new List<GameObject>(),
+                "hook", Add<Hook>(Go("Hook", magnet.transform), "claws", new List<Transform>()), "itemSlots", slots, "maxKgLimit", 100f);
+            var collider = Add<BoxCollider>(magnet);
+            collider.isTrigger = true;
+            collider.size = new Vector3(2, 2, 2);
+            var trigger = Add<MagnetTrigger>(magnet, "craneModel", model, "magnetCollider", collider,
+                "groundMagnetismParticles", Add<ParticleSystem>(Go("Magnetism", magnet.transform)));
+            var input = Add<CarInputHandler>(go, "wheels", new List<Transform>());
+            var rBody = Add<Rigidbody>(go);
+            var controller = Add<CraneController>(go, "inputHandler", input, "trChild", body, "craneBody", body, "magnetTransform", magnet.transform,
+                "magnetTrigger", trigger, "wheelMaterial", new Material(), "wheelF1", Go("WheelF1", body).transform, "wheelF2", Go("WheelF2", body).transform,
+                "rBody", rBody, "craneID", level, "craneSoundObject", Add<CraneSoundObject>(go, "engineStopSound", Add<AudioSource>(go)),
+                "handlingData", new HandlingData { forwardSpeed = 10, backwardSpeed = 6 }, "horsePower", 20f, "forwardSpeedRatio", 0.99f,
+                "backwardSpeedRatio", 0.99f, "speedMaxCaterpillarRotateValue", 5f, "MultiplyDurift", 1f, "carModel", body,
+                "mainArm", model.CraneUpgradeTransform, "barBone", Go("ControllerBarBone", body).transform, "carControllerVisual", new CarControllerVisual());
+            var helicopter = Add<HelicopterController>(go, "rBody", rBody, "moveSpeed", 1f, "maxRotationStep", 300f, "rotationStepLerpSpeed", 0.1f,
+                "input", Add<InputControl>(go, "inputHandlers", new List<InputHandler>()), "inputHandler", input, "child", child,
+                "holder", Go("Holder", child), "magnetTrans", magnet.transform, "maxHeightPoint", Go("MaxHeight", t),
+                "rotorBig", Go("RotorBig", child), "rotorSmall", Go("RotorSmall", child), "magnetLine", Add<LineRenderer>(Go("MagnetLine", t)),
+                "driftLerpSpeed", 0.5f, "height", 5f, "rotorSpeed", 0.5f);
+            crane = Add<Crane>(go, "magnetTrigger", trigger, "craneModel", model, "craneController", controller, "inputHandler", input,
+                "vehicleController", helicopter, "menu", Go("Menu", t));
+            Set(controller, "cranePrefab", crane);
+        });
         return crane;
     }
 
@@ -260,14 +272,16 @@ public static class FirstScene
         var humanControl = Add<HumanControl>(human, "inputHandler", humanInput, "animator", Add<Animator>(human), "rBody", Add<Rigidbody>(human), "currentSpeed", 4f);
         Set(humanInput, "humanControl", humanControl);
         var arrow = Go("ArrowIndicator", go.transform);
-        Crane = CraneObject("Crane", go.transform);
+        var cranes = new List<Crane> { CranePrefab(0), CranePrefab(1), CranePrefab(2) };
+        var spawn = Go("SpawnPoint", go.transform).transform;
+        spawn.position = new Vector3(0, 2, 0);
         Player = Add<Player>(go, "arrowIndicator", Add<ArrowIndicator>(arrow, "arrow", Add<MeshRenderer>(Go("Arrow", arrow.transform))),
-            "humanControl", humanControl, "cranePrefabs", new List<Crane>(), "spawnPoint", Go("SpawnPoint", go.transform).transform,
+            "humanControl", humanControl, "cranePrefabs", cranes, "spawnPoint", spawn,
             "playerMovement", Add<PlayerMovement>(Go("PlayerMovement"), "building", Go("Building").transform));
 
         Add<GameController>(Go("GameController"), "player", Player, "dangerLocations", new List<GameObject> { Go("Danger0"), Go("Danger1") });
-        Add<PlayerManager>(Go("PlayerManager"), "cranes", new List<CraneController> { Crane.CraneController }, "equipedCrane", Crane.CraneController);
-        Add<InputControl>(Go("InputControl"), "inputHandlers", new List<InputHandler> { GameObject.Find("Joystick").GetComponent<Joystick>(), Crane.InputHandler, humanInput });
+        Add<PlayerManager>(Go("PlayerManager"), "cranes", cranes.ConvertAll(x => x.CraneController), "equipedCrane", cranes[0].CraneController);
+        Add<InputControl>(Go("InputControl"), "inputHandlers", new List<InputHandler> { GameObject.Find("Joystick").GetComponent<Joystick>(), humanInput });
 
     }
 
@@ -322,6 +336,8 @@ public static class FirstScene
     {
         var ground = Go("Ground");
         Add<MeshRenderer>(ground);
+        Add<BoxCollider>(ground).size = new Vector3(200, 1, 200);
+        ground.transform.position = new Vector3(0, -0.5f, 0);
         var groundController = Add<GroundController>(Go("GroundController"), "_groundContainer", ground);
         Add<LocationSettings>(Go("LocationSettings"), "day1", Go("Day1"), "day2", Go("Day2"), "day3", Go("Day3"),
             "_groundController", groundController, "_cameraAnimStartPoint", Go("CameraStart").transform,

@@ -10,8 +10,11 @@ public static class Program
     {
         FirstScene.Load();
         EngineHost.Run(1f);
+        var crane = FirstScene.Crane.transform;
+        Console.WriteLine($"Crane before the drag: at {crane.position}, heading {crane.eulerAngles.y:0} degrees");
 
-        EngineHost.Drag(new Vector2(540, 900), new Vector2(540, 1300), 20);
+        EngineHost.Drag(new Vector2(540, 900), new Vector2(840, 1300), 20);
+        Console.WriteLine($"Crane after the drag: at {crane.position}, heading {crane.eulerAngles.y:0} degrees");
         EngineHost.Run(2f);
 
         var panel = new[] { "StartPanel", "GameplayPanel", "UpgradePanel", "GameOverPanel", "SceneLoadingPanel", "DayCompletePanel", "EndPanel" }

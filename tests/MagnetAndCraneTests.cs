@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -7,6 +6,7 @@ public class MagnetAndCraneTests
 {
     private static void IntoMagnet(params CollactableCube[] cubes)
     {
+        EngineHost.Step();
         foreach (var cube in cubes)
             cube.transform.position = FirstScene.Crane.MagnetTransform.position;
         EngineHost.Run(0.5f);
@@ -82,50 +82,31 @@ public class MagnetAndCraneTests
         Assert.Null(Fade.onFaded);
     }
 
-    // A crane prefab flown by a HelicopterController (ResetCrane levels it).
-    private static Crane HeliPrefab(int id)
-    {
-        Crane crane = null;
-        var input = GameObject.Find("InputControl").GetComponent<InputControl>();
-        EngineHost.Prefab("Crane" + id, root =>
-        {
-            crane = FirstScene.CraneObject("Crane" + id, root.transform, id);
-            var t = crane.transform;
-            var child = FirstScene.Go("Child", t).transform;
-            child.localEulerAngles = new Vector3(20, 0, 10);
-            var heli = FirstScene.Add<HelicopterController>(crane.gameObject, "input", input, "inputHandler", crane.InputHandler,
-                "child", child, "holder", FirstScene.Go("Holder", t).transform, "rotorBig", FirstScene.Go("RotorBig", t).transform,
-                "rotorSmall", FirstScene.Go("RotorSmall", t).transform, "wheelBase", 2);
-            FirstScene.Set(crane, "vehicleController", heli);
-        });
-        return crane;
-    }
-
     [Fact]
-    public void PlayerBoardsASpawnedCraneSwapsItOnUpgradeAndGetsOut()
+    public void ThePlayersCraneIsSwappedOnCraneUpgradesAndLeftForTheWalker()
     {
         TestScene.LoadFirst();
         var player = FirstScene.Player;
-        var prefabs = new List<Crane> { HeliPrefab(0), HeliPrefab(1), HeliPrefab(2) };
-        FirstScene.Set(player, "cranePrefabs", prefabs);
         var human = GameObject.Find("Human").GetComponent<HumanInputHandler>();
-
-        player.EnableParticle(false);
-        player.SpawnCrane();
-        var crane = player.craneController.GetComponent<Crane>();
-        Assert.Equal("SpawnPoint", crane.transform.parent.name);
+        var spawn = GameObject.Find("SpawnPoint").transform;
+        var crane = FirstScene.Crane;
+        Assert.Same(spawn, crane.transform.parent);
         Assert.True(crane.InputHandler.IsActive);
         Assert.False(human.IsActive);
+
+        player.EnableParticle(false);
         Assert.False(crane.transform.Find("Body/Snow").gameObject.activeSelf);
         Assert.True(crane.transform.Find("Body/Dust").gameObject.activeSelf);
 
         var magnet = ScriptableObject.CreateInstance<MagnetUpgrade>();
         player.Upgrade(magnet, FirstScene.Asset<CraneUpgrade>("L2", "level2", true));
-        Assert.Equal(1, player.craneController.CraneID);
+        EngineHost.Step();
+        Assert.Equal(1, FirstScene.Crane.CraneController.CraneID);
         player.Upgrade(magnet, FirstScene.Asset<CraneUpgrade>("L3", "level3", true));
-        Assert.Equal(2, player.craneController.CraneID);
-        Assert.All(prefabs, x => Assert.True(x != null));
-        crane = player.craneController.GetComponent<Crane>();
+        EngineHost.Step();
+        crane = FirstScene.Crane;
+        Assert.Equal(2, crane.CraneController.CraneID);
+        Assert.Equal(1, spawn.childCount);
         Assert.True(crane.InputHandler.IsActive);
 
         player.ArrowPointTo(2, FirstScene.Cubes[0].transform, Color.red);
@@ -134,12 +115,13 @@ public class MagnetAndCraneTests
         player.HideArrow(2);
         Assert.Null(GameObject.Find("Arrow"));
 
-        crane.transform.position = new Vector3(4, 0, 9);
+        crane.transform.position = new Vector3(4, 2, 9);
+        crane.transform.Find("Child/Holder").localEulerAngles = new Vector3(0, 30, 0);
         player.ResetCrane();
         EngineHost.Run(1f);
         Assert.True(human.IsActive);
-        Assert.Equal(new Vector3(4, 0, 9), human.transform.position);
+        Assert.Equal(new Vector3(4, 2, 9), human.transform.position);
         Assert.False(crane.InputHandler.IsActive);
-        Assert.Equal(Vector3.zero, crane.transform.Find("Child").localEulerAngles);
+        Assert.Equal(Vector3.zero, crane.transform.Find("Child/Holder").localEulerAngles);
     }
 }

@@ -13,6 +13,7 @@ public class PressAndMoneyTests
         var magnet = FirstScene.Crane.GetComponentInChildren<MagnetTrigger>();
         magnet.MagnetOn();
         FirstScene.Crane.transform.position = Vector3.zero;
+        EngineHost.Step();
         foreach (var i in cubes)
             FirstScene.Cubes[i].transform.position = magnet.transform.position;
         EngineHost.Run(0.5f);

@@ -86,32 +86,21 @@ public class SteerAndDigTests
     }
 
     [Fact]
-    public void HelicopterHoversOverTheGroundSpinsItsRotorAndFliesTowardTheDrag()
+    public void ThePlayersCraneHoversAndFliesTowardTheDrag()
     {
         TestScene.LoadFirst();
-        var ground = Go("Ground");
-        ground.transform.position = new Vector3(0, -0.5f, 60);
-        Add<BoxCollider>(ground).size = new Vector3(50, 1, 50);
-        var go = Go("Heli");
-        go.transform.position = new Vector3(0, 4.5f, 60);
-        var child = Go("Child", go.transform).transform;
-        var magnet = Go("Magnet", go.transform).transform;
-        var rotor = Go("Rotor", child).transform;
-        Add<HelicopterController>(go, "rBody", Add<Rigidbody>(go), "moveSpeed", 5f, "maxRotationStep", 100f, "rotationStepLerpSpeed", 0.1f,
-            "input", Input, "inputHandler", Add<CarInputHandler>(go, "wheels", new List<Transform>()), "child", child, "holder", Go("Holder", child),
-            "magnetTrans", magnet, "maxHeightPoint", Go("Max", go.transform), "rotorBig", rotor, "rotorSmall", Go("RotorS", child),
-            "magnetLine", Add<LineRenderer>(go), "driftLerpSpeed", 2f, "sideDriftScale", 10f, "height", 5f, "rotorSpeed", 0.5f);
-
-        EngineHost.Touch(new Vector2(540, 960), TouchPhase.Began);
-        EngineHost.Step();
-        EngineHost.Touch(new Vector2(840, 1260), TouchPhase.Moved);
+        var crane = FirstScene.Crane.transform;
+        var rotor = crane.Find("Child/RotorBig");
         EngineHost.Run(0.5f);
+        var before = crane.position;
 
-        Assert.Equal(2f, go.transform.position.y, 1);
-        Assert.Equal(-2f, magnet.localPosition.y, 1);
+        Drag(300, 400);
+
+        Assert.Equal(2f, crane.position.y, 1);
+        Assert.Equal(-2f, crane.Find("Magnet").localPosition.y, 1);
         Assert.NotEqual(0f, rotor.localEulerAngles.z);
-        Assert.True(go.transform.position.z > 62 && go.transform.position.x > 0);
-        Assert.InRange(go.transform.eulerAngles.y, 1f, 45f);
+        Assert.True(crane.position.x > before.x && crane.position.z > before.z);
+        Assert.InRange(crane.eulerAngles.y, 20f, 40f);
     }
 
     [Theory]

@@ -6,16 +6,11 @@ using Xunit;
 
 public class UpgradeTests
 {
-    // The first scene with the player in a crane spawned from the first of the crane prefabs (Player.SpawnCrane).
+    // The first scene with the player in the crane the game spawned.
     private static Crane LoadWithCrane()
     {
         TestScene.LoadFirst(0);
-        var prefabs = new List<Crane>();
-        EngineHost.Prefab("Crane", root => prefabs.Add(FirstScene.CraneObject("Crane", root.transform)));
-        FirstScene.Set(FirstScene.Player, "cranePrefabs", prefabs);
-        FirstScene.Player.SpawnCrane();
-        EngineHost.Step();
-        return FirstScene.Player.craneController.GetComponent<Crane>();
+        return FirstScene.Crane;
     }
 
     private static UpgradeZone Zone => GameObject.Find("UpgradeZone").GetComponent<UpgradeZone>();

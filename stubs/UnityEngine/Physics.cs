@@ -48,8 +48,12 @@ namespace UnityEngine
     {
         public Vector3 velocity { get; set; } = new Vector3(0, 0, 0);
         public float angularDrag { get; set; } = 0.05f;
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+        internal Vector3? setPosition;
+        internal Quaternion? setRotation;
+
+        // As in Unity, a pose set on the body reaches its transform at the next physics step.
+        public Vector3 position { get => setPosition ?? transform.position; set => setPosition = value; }
+        public Quaternion rotation { get => setRotation ?? transform.rotation; set => setRotation = value; }
         public void MovePosition(Vector3 position) => this.position = position;
         public void MoveRotation(Quaternion rot) => rotation = rot;
     }
@@ -147,7 +151,7 @@ namespace UnityEngine
 
         internal static void Reset() => pairs.Clear();
 
-        // One fixed step of the plain physics: velocities move bodies, then trigger enter/exit (not within one rigidbody).
+        // One fixed step of the plain physics: set poses and velocities move bodies, then trigger enter/exit (not within one rigidbody).
         internal static void Simulate(float dt)
         {
             foreach (var rb in EngineHost.objects.Where(g => !g.asset && !g.destroyed && g.activeInHierarchy)
@@ -156,6 +160,10 @@ namespace UnityEngine
                 var v = rb.velocity;
                 if (v.x != 0 || v.y != 0 || v.z != 0)
                     rb.position = rb.position + new Vector3(v.x * dt, v.y * dt, v.z * dt);
+                if (rb.setPosition is Vector3 p) rb.transform.position = p;
+                if (rb.setRotation is Quaternion r) rb.transform.rotation = r;
+                rb.setPosition = null;
+                rb.setRotation = null;
             }
             var cols = Live().ToList();
             var box = cols.Select(c => { c.Aabb(out var mn, out var mx); return (A(mn), A(mx)); }).ToList();

@@ -53,6 +53,7 @@ public class HelicopterController : VehicleController
     protected override void Start()
     {
         base.Start();
+        input.Subscribe(inputHandler);
     }
 
     private void FixedUpdate()

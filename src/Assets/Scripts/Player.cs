@@ -43,6 +43,11 @@ public class Player : MonoBehaviour
     {
     }
 
+    private void Start()
+    {
+        SpawnCrane();
+    }
+
     public void Upgrade(MagnetUpgrade magnetUpgrade,CraneUpgrade craneUpgrade)
     {
         if(_magnetUpgrade != magnetUpgrade)
@@ -101,8 +106,7 @@ public class Player : MonoBehaviour
             if (currentCrane == item)
                 currentCrane = null;
 
-        foreach (var item in cranePrefabs)
-            Destroy(item.gameObject);
+        Destroy(currentCrane.gameObject);
     }
 
     private void CraneShakeEffect()
