@@ -327,7 +327,7 @@ public static class FirstScene
         collider.size = new Vector3(6, 4, 6);
         var upgrades = new List<MagnetUpgrade>();
         for (int i = 0; i < 3; i++)
-            upgrades.Add(Asset<MagnetUpgrade>("Magnet" + i, "price", 100 * i, "magnetRadius", 2f + i, "maxWeight", 100 + 50 * i, "vehicleIcon", Art("Vehicle" + i)));
+            upgrades.Add(Asset<MagnetUpgrade>("Magnet" + i, "price", 100 * i, "magnetRadius", 1f + i, "maxWeight", 100 + 50 * i, "vehicleIcon", Art("Vehicle" + i)));
         Add<UpgradeZone>(zone, "player", Player, "magnetUpgrades", upgrades, "craneUpgrades", new List<CraneUpgrade>());
     }
 

@@ -15,6 +15,17 @@ public class UpgradeTests
 
     private static UpgradeZone Zone => GameObject.Find("UpgradeZone").GetComponent<UpgradeZone>();
 
+    // The magnet's reach: the radius of its overlap capsule.
+    private static float Reach(Crane crane) =>
+        (float)typeof(MagnetTrigger).GetField("_overlapRadius", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(crane.MagnetTrigger);
+
+    private static void AssertMaxWeight(float kg, Crane crane)
+    {
+        Assert.Equal(kg, crane.CraneModel.maxKgLimit);
+        Assert.All(PlayerManager.Instance.GetCranes().FindAll(x => x != PlayerManager.Instance.equipedCrane),
+            x => Assert.Equal(kg, x.GetComponent<CraneModel>().maxKgLimit));
+    }
+
     [Fact]
     public void MagnetInTheZoneBuysUpgradesWithPressMoney()
     {
@@ -41,16 +52,16 @@ public class UpgradeTests
         Assert.Equal(1, GameManager.Instance.MagnetUpgrade);
         Assert.Equal("200", element.priceLabel.text);
         Assert.Equal("Vehicle1", element.imgNextVehicle.sprite.name);
-        Assert.Equal(3f, crane.MagnetTrigger.magnetPower);
-        Assert.Equal(150f, crane.CraneModel.maxKgLimit);
-        Assert.Equal(150f, FirstScene.Crane.CraneModel.maxKgLimit);
+        Assert.Equal(2f, Reach(crane));
+        AssertMaxWeight(150f, crane);
 
         element.btnUpgrade.onClick.Invoke();
         element.btnUpgrade.onClick.Invoke();
         Assert.Equal(700, GameManager.Instance.Money);
         Assert.Equal(2, Zone.magnetUpgradeIndex);
         Assert.Equal("MAX", element.priceLabel.text);
-        Assert.Equal(200f, crane.CraneModel.maxKgLimit);
+        Assert.Equal(3f, Reach(crane));
+        AssertMaxWeight(200f, crane);
 
         crane.transform.position = Vector3.zero;
         EngineHost.Run(0.5f);
@@ -59,18 +70,18 @@ public class UpgradeTests
     }
 
     [Fact]
-    public void LoadRestoresTheSavedUpgradeAfterItsDelay()
+    public void TheSavedUpgradeComesBackWhenTheGameSceneLoadsAgain()
     {
-        var crane = LoadWithCrane();
+        LoadWithCrane();
         GameManager.Instance.MagnetUpgrade = 2;
-        Zone.Load();
+        Game.Instance.LoadScene(true);
         EngineHost.Run(2.4f);
         Assert.Equal(0, Zone.magnetUpgradeIndex);
 
         EngineHost.Run(0.2f);
         Assert.Equal(2, Zone.magnetUpgradeIndex);
-        Assert.Equal(4f, crane.MagnetTrigger.magnetPower);
-        Assert.Equal(200f, crane.CraneModel.maxKgLimit);
+        Assert.Equal(3f, Reach(FirstScene.Crane));
+        AssertMaxWeight(200f, FirstScene.Crane);
     }
 
     [Theory]
@@ -97,9 +108,8 @@ public class UpgradeTests
     public void MagnetAndCraneUpgradesWidenRadiusAndTakeTheSavedLimit()
     {
         var crane = LoadWithCrane();
-        var radius = typeof(MagnetTrigger).GetField("_overlapRadius", BindingFlags.NonPublic | BindingFlags.Instance);
         crane.MagnetTrigger.Upgrade(FirstScene.Asset<MagnetUpgrade>("M", "modifiedValue", 1.5f));
-        Assert.Equal(2.5f, radius.GetValue(crane.MagnetTrigger));
+        Assert.Equal(2.5f, Reach(crane));
 
         DataController.Instance.GetCraneSave().Limit = 250;
         crane.CraneModel.Upgrade(FirstScene.Asset<CraneUpgrade>("C", "dataInfo", new CraneUpgradeInfo()));

@@ -27,7 +27,7 @@ public class UpgradeZone : MonoBehaviour
 
     private void Start()
     {
-        
+        Load();
     }
 
     #region Collision detection

@@ -4,7 +4,11 @@ using Supyrb;
 
 public partial class MagnetTrigger
 {
-    public float magnetPower;
+    public float magnetPower
+    {
+        get => _overlapRadius;
+        set => _overlapRadius = value;
+    }
 
     public Vector3 TriggerPoint => transform.position;
 
