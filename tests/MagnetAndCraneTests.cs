@@ -32,7 +32,6 @@ public class MagnetAndCraneTests
         IntoMagnet(cubes[2]);
 
         Assert.Same(model.ItemSlots[0], cubes[2].transform.parent);
-        Assert.Equal(70f, model.currentWeight);
     }
 
     [Fact]

@@ -7,16 +7,23 @@ public class PressAndMoneyTests
 {
     static string MoneyText => GameObject.Find("MoneyText").GetComponent<TMPro.TextMeshProUGUI>().text;
 
-    // The crane picks up the given cubes of the first scene, drives over the ShredderZone and drops them in the press.
-    static void Drop(params int[] cubes)
+    // The crane picks up the given cubes of the first scene.
+    static MagnetTrigger PickUp(params int[] cubes)
     {
-        var magnet = FirstScene.Crane.GetComponentInChildren<MagnetTrigger>();
+        var magnet = FirstScene.Crane.MagnetTrigger;
         magnet.MagnetOn();
         FirstScene.Crane.transform.position = Vector3.zero;
         EngineHost.Step();
         foreach (var i in cubes)
             FirstScene.Cubes[i].transform.position = magnet.transform.position;
         EngineHost.Run(0.5f);
+        return magnet;
+    }
+
+    // ... then drives over the ShredderZone and drops them in the press.
+    static void Drop(params int[] cubes)
+    {
+        var magnet = PickUp(cubes);
         FirstScene.Crane.transform.position = new Vector3(0, 0, 17);
         EngineHost.Step();
         magnet.DropInPress(Object.FindObjectOfType<PressCollector>());
@@ -45,8 +52,13 @@ public class PressAndMoneyTests
     public void TheNextBatchOfAPressedKindGetsANewContainer()
     {
         TestScene.LoadFirst();
+        var model = FirstScene.Crane.CraneModel;
         Drop(0);
         EngineHost.Run(2.5f);
+        Assert.Equal(0f, model.currentWeight);
+        PickUp(1);
+        Assert.Equal(20f, model.currentWeight);
+        Assert.Same(model.ItemSlots[0], FirstScene.Cubes[1].transform.parent);
 
         Drop(1);
         EngineHost.Run(2.5f);

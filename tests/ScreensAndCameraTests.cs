@@ -179,11 +179,11 @@ public class ScreensAndCameraTests
         var bar = ((GameplayPanel)UIManager.Instance.GetPanelOfType(UIPanelType.GAMEPLAY)).ProgressBarUI;
         var button = Get<ButtonSelectAnim>("NextDay");
 
-        bar.UpdateFill(0.2f);
+        bar.UpdateFill(0.6f);
         button.Press();
         EngineHost.Run(1.1f);
-        Assert.Equal("20%", Get<TextMeshProUGUI>("BarText").text);
-        Assert.Equal(0.2f, Get<Image>("Fill").fillAmount, 3);
+        Assert.Equal("60%", Get<TextMeshProUGUI>("BarText").text);
+        Assert.Equal(0.6f, Get<Image>("Fill").fillAmount, 3);
         Assert.Equal(new Vector2(95, 95), ((RectTransform)button.transform).sizeDelta);
 
         button.Realese();

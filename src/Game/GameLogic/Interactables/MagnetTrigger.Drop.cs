@@ -15,6 +15,7 @@ public partial class MagnetTrigger
     private IEnumerator DropWithParts(PressCollector pressCollector)
     {
         Signals.Get<CollectableInShredderSignal>().Dispatch();
+        craneModel.Reset();
 
         foreach (var item in allCollectedItems)
         {

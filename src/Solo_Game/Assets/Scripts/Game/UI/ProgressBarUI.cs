@@ -73,7 +73,7 @@ public class ProgressBarUI : MonoBehaviour
     {
         Debug.LogError($"{fillPercent}");
         imgFillMask.fillAmount = fillPercent;
-        dayText.text = Mathf.CeilToInt(fillPercent * 100) + "%";
+        dayText.text = Mathf.RoundToInt(fillPercent * 100) + "%";
     }
 
     public void UpdateFill(float fillPercent, float? oldPercent = null, float duration = 0.1f, Ease ease = Ease.OutCubic)
