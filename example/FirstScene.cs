@@ -71,7 +71,7 @@ public static class FirstScene
         return panel;
     }
 
-    private static void Build()
+    public static void Build()
     {
         Add<LevelManager>(Go("LevelManager"));
         Add<ButtonController>(Go("ButtonController"));
@@ -100,9 +100,13 @@ public static class FirstScene
         Add<AlarmUISwitch>(Go("AlarmUISwitch")).gameObject.SetActive(false);
         Add<BoatController>(Go("BoatController"), "pointLine", Add<LineRenderer>(Go("PointLine")));
         Add<FlightFinishScrollingAndSwipe>(Go("FlightFinishScroll"), "flightFinishScroll", Go("Scroll"));
-        Add<MajorUIController>(Go("MajorUI"), "majorPanel", Go("MajorPanel"));
+        var major = Go("MajorPanel");
+        major.SetActive(false);
+        Add<MajorUIController>(Go("MajorUI"), "majorPanel", major);
         Add<CardController>(Go("CardController"));
-        Add<MarsLocationConsequencesController>(Go("MarsConsequences"), "consequencesPanel", Go("ConsequencesPanel"));
+        var consequences = Go("ConsequencesPanel");
+        consequences.SetActive(false);
+        Add<MarsLocationConsequencesController>(Go("MarsConsequences"), "consequencesPanel", consequences);
 
         var camera = Go("GameCamera", null, typeof(Camera));
         Add<GameCamera>(camera, "_camera", camera, "_conffetiParticle", Add<ParticleSystem>(Go("Confetti")), "_normalFogEnd", 60f, "_borderAnimFogEnd", 20f);
@@ -331,15 +335,22 @@ public static class FirstScene
         Add<UpgradeZone>(zone, "player", Player, "magnetUpgrades", upgrades, "craneUpgrades", new List<CraneUpgrade>());
     }
 
-    // The location's own scene: its settings, days and ground.
+    // The location's own scene: its settings, days (the later days off, each with its junk) and ground.
     private static void BuildLocation()
     {
+        var days = new List<GameObject> { Go("Day1"), Go("Day2"), Go("Day3") };
+        for (int i = 1; i < days.Count; i++)
+        {
+            Cube("DayJunk" + (i + 1), 1, 10, new Vector3(10 * i, 0, -10)).transform.SetParent(days[i].transform, true);
+            days[i].SetActive(false);
+        }
+
         var ground = Go("Ground");
         Add<MeshRenderer>(ground);
         Add<BoxCollider>(ground).size = new Vector3(200, 1, 200);
         ground.transform.position = new Vector3(0, -0.5f, 0);
         var groundController = Add<GroundController>(Go("GroundController"), "_groundContainer", ground);
-        Add<LocationSettings>(Go("LocationSettings"), "day1", Go("Day1"), "day2", Go("Day2"), "day3", Go("Day3"),
+        Add<LocationSettings>(Go("LocationSettings"), "day1", days[0], "day2", days[1], "day3", days[2],
             "_groundController", groundController, "_cameraAnimStartPoint", Go("CameraStart").transform,
             "_endingVariants", new GameObject[0], "_nextStageIcon", Art("NextStage"));
     }

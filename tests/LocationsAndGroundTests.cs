@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Supyrb;
 using Xunit;
 using static FirstScene;
 
@@ -13,7 +14,6 @@ public class LocationsAndGroundTests
     [Fact]
     public void FirstLoadRaisesTheDayAndCollectedJunkCompletesItOnce()
     {
-        LevelProgress.Reset();
         TestScene.LoadFirst();
         var stage1 = MenuLocation.Instance.GetLocationSettings().GetEnvironmnentData("stage1");
         EngineHost.Set(stage1, "_groundMaterialUnderConstruction", new Material { name = "UC" });
@@ -38,25 +38,77 @@ public class LocationsAndGroundTests
         Assert.Equal(1, completes);
     }
 
-    // J7 OnNextButton before day 4: the day-complete scenario, then the save.
+    // The magnet (emptied first) takes the given junk.
+    static void Collect(params CollactableCube[] junk)
+    {
+        var magnet = FirstScene.Crane.MagnetTrigger;
+        magnet.DropAllCollected();
+        magnet.MagnetOn();
+        EngineHost.Step();
+        foreach (var cube in junk)
+        {
+            cube.transform.position = magnet.transform.position;
+            EngineHost.Run(0.1f);
+        }
+    }
+
+    static CollactableCube Junk(string name) => GameObject.Find(name).GetComponent<CollactableCube>();
+
+    // J7: after the day-complete scenario the next-day button starts the next day: the saved day goes up by one,
+    // that day's objects come on, its junk completes it and the button comes back.
     [Fact]
-    public void NextButtonBeforeDayFourPlaysTheDayCompleteAndSaves()
+    public void TheNextDayButtonStartsTheNextDayUntilDayThree()
+    {
+        TestScene.LoadFirst();
+        var panel = (GameplayPanel)UIManager.Instance.GetPanelOfType(UIPanelType.GAMEPLAY);
+        EngineHost.Run(0.3f);
+        Collect(Cubes.ToArray());
+        for (int day = 2; day <= 3; day++)
+        {
+            EngineHost.Run(0.8f);
+            Assert.True(On("NextDayTrigger"));
+            panel.OnNextButton();
+            EngineHost.Run(4f);
+            Assert.Equal(day, PlayerPrefsController.GetInt(PlayerPrefsKeys.CurrentDay));
+            Assert.True(On("Day" + day) && !On("Day" + (day + 1)) && !On("NextDayTrigger") && On("AlarmUISwitch"));
+            Assert.Equal(day > 2, On("MajorPanel"));
+            Assert.Equal(0, PlayerPrefs.GetInt("CheckPointLevel", -1));
+            Collect(Junk("DayJunk" + day));
+        }
+        EngineHost.Run(0.8f);
+        Assert.True(On("NextDayTrigger"));
+    }
+
+    // J7: a game started again at a saved day keeps that day, can complete it and goes on from it.
+    [Fact]
+    public void AGameStartedAgainAtASavedDayKeepsItAndCompletesIt()
     {
         TestScene.Reset();
         PlayerPrefs.SetInt("CurrentDay", 2);
         FirstScene.Load();
         EngineHost.Run(0.3f);
-        GameObject.Find("MajorPanel").SetActive(false);
-        PlayerPrefsController.PlayerData.CheckPointLevel = 5;
-
-        LevelController.Instance.OnNextButton();
-        EngineHost.Run(2.9f);
-        Assert.True(On("AlarmUISwitch") && On("MajorPanel") && On("Day2") && !On("Day3"));
-        Assert.False(PlayerPrefs.HasKey("CheckPointLevel"));
-        EngineHost.Run(0.2f);
-
-        Assert.Equal(0, PlayerPrefs.GetInt("CheckPointLevel", -1));
         Assert.Equal(2, PlayerPrefsController.GetInt(PlayerPrefsKeys.CurrentDay));
+        Assert.True(On("Day2") && !On("Day3"));
+
+        Collect(Cubes[0], Cubes[2], Junk("DayJunk2")); // 60 kg of 80
+        EngineHost.Run(0.8f);
+        Assert.True(On("NextDayTrigger"));
+
+        ((GameplayPanel)UIManager.Instance.GetPanelOfType(UIPanelType.GAMEPLAY)).OnNextButton();
+        EngineHost.Run(4f);
+        Assert.Equal(3, PlayerPrefsController.GetInt(PlayerPrefsKeys.CurrentDay));
+        Assert.True(On("Day3"));
+    }
+
+    // J7: a game started again past the last location has no level controller, as the last location's end leaves it.
+    [Fact]
+    public void AGameStartedAgainPastTheLastLocationLosesItsLevelController()
+    {
+        TestScene.Reset();
+        PlayerPrefs.SetInt("CurrentLevel", 1);
+        FirstScene.Load();
+        EngineHost.Run(0.3f);
+        Assert.True(LevelController.Instance == null);
     }
 
     static void Location(string n)
@@ -68,7 +120,8 @@ public class LocationsAndGroundTests
         EngineHost.Set(settings[0], "_endingVariants", settings.Skip(1).Select(x => x.gameObject).ToArray());
     }
 
-    // J7 OnNextButton on day 4: next location (unload, Mars consequences or delay, next index saved, past the last), or the ending.
+    // J7 OnNextButton on day 4, on the first scene with the given locations: next location (unload, Mars consequences
+    // or delay, next index saved, the screen transition that starts its day, past the last), or the ending.
     [Theory]
     [InlineData(-1, "SettingsB", 1, 1, "A", "B")]
     [InlineData(-1, null, 1, 0, "A")]
@@ -85,37 +138,29 @@ public class LocationsAndGroundTests
             EngineHost.RegisterScene(n, () => Location(n));
         TestScene.Build(() =>
         {
-            var s = new List<LocationEnvironmentData> { Asset<LocationEnvironmentData>("stage1"), Asset<LocationEnvironmentData>("stage2") };
-            s.ForEach(x => EngineHost.Set(x, "_environmentDecors", new List<GameObject>()));
-            Add<MenuLocation>(Go("Menu"), "locationSettings", Set(new MenuLocationSettings(), "environmentData", s),
-                "config", Set(new StageConfig(), "stages", new List<string> { "stage1" }, "activeStage", "stage1"));
-            foreach (var t in new[] { typeof(PlayerActiverControlController), typeof(AlarmUISwitch), typeof(CardController) })
-                Go(t.Name, null, t);
-            Add<BoatController>(Go("Boat"), "pointLine", Add<LineRenderer>(Go("Line")));
-            Add<MajorUIController>(Go("Major"), "majorPanel", Go("MajorPanel"));
-            Add<FlightFinishScrollingAndSwipe>(Go("Flight"), "flightFinishScroll", Go("Scroll"));
-            Add<MarsLocationConsequencesController>(Go("Mars"), "consequencesPanel", Go("Consequences"));
-            GameObject.Find("Consequences").SetActive(false);
-            var level = Add<LoadingPanelController>(Go("Level"), "loadingPanel", Go("Loading")).gameObject;
-            Add<LevelController>(level, "allLocations", names.Select(n => Asset<Location>(n, "_name", n)).ToList());
+            FirstScene.Build();
+            Set(Object.FindObjectOfType<LevelController>(), "allLocations", names.Select(n => Asset<Location>(n, "_name", n)).ToList());
         });
         EngineHost.Run(0.3f);
         var first = "Settings" + names[System.Math.Max(saved, 0)];
         Assert.Equal(first, LevelController.Instance.LocationSettings.name);
 
-        LevelController.Instance.OnNextButton();
+        ((GameplayPanel)UIManager.Instance.GetPanelOfType(UIPanelType.GAMEPLAY)).OnNextButton();
         EngineHost.Run(8f);
         if (names[0] == "Mars")
         {
-            Assert.True(On("Consequences") && !PlayerPrefs.HasKey("CurrentLevel"));
+            Assert.True(On("ConsequencesPanel") && !PlayerPrefs.HasKey("CurrentLevel"));
             ReferenceHub.MarsLocationConsequencesController.CloseConsequences();
-            EngineHost.Run(0.1f);
+            EngineHost.Run(2f);
         }
 
         Assert.Equal(level, PlayerPrefs.GetInt("CurrentLevel"));
         Assert.Equal(day, PlayerPrefsController.GetInt(PlayerPrefsKeys.CurrentDay));
         Assert.False(On(first));
         Assert.True(active == null ? LevelController.Instance == null : On(active));
+        Signals.Get<DayCompleteSignal>().Dispatch();
+        EngineHost.Run(0.8f);
+        Assert.Equal(day == 1, On("NextDayTrigger"));
     }
 
     static GroundController gc;

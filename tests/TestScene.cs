@@ -10,6 +10,8 @@ public static class TestScene
     public static void Reset(int savedLevel = -1)
     {
         EngineHost.Reset();
+        LevelProgress.Reset();
+        LevelProgress.onProgressComplete = null;
         if (savedLevel >= 0)
             PlayerPrefs.SetInt("level", savedLevel);
     }

@@ -37,7 +37,10 @@ public class LevelController : MonoBehaviour
         }
 
         _currentLocationIndex = PlayerPrefsController.GetInt(PlayerPrefsKeys.CurrentLevel);
-        LoadLocation(true);
+        if (_currentLocationIndex < allLocations.Count)
+            LoadLocation(true);
+        else
+            Destroy(gameObject);
     }
 
     private void Subscribtions()
@@ -116,6 +119,7 @@ public class LevelController : MonoBehaviour
         if (_currentLocationIndex < allLocations.Count)
         {
             LoadLocation();
+            UIManager.Instance.OnNextLocation();
         }
         else
         {
@@ -143,6 +147,7 @@ public class LevelController : MonoBehaviour
 
         GetComponent<LoadingPanelController>().HideLoadingPanel();
         _locationSettings = GetLocationSettings(SceneManager.GetSceneByName(_location.Name).GetRootGameObjects());
+        LevelProgress.onProgressComplete += LocationSettings.LevelProgressOnOnProgressComplete;
         LoadDay(firstLoad);
     }
 
@@ -167,8 +172,6 @@ public class LevelController : MonoBehaviour
         PlayerPrefsController.SetInt(PlayerPrefsKeys.CurrentDay, _currentDay + 1);
         _currentDay = PlayerPrefsController.GetInt(PlayerPrefsKeys.CurrentDay);
 
-        LevelProgress.onProgressComplete += LocationSettings.LevelProgressOnOnProgressComplete;
-
         _locationSettings.currentLocation = _currentDay;
         _locationSettings.Invoke(nameof(LocationSettings.AfterSetup), 0.1f);
     }
@@ -176,6 +179,7 @@ public class LevelController : MonoBehaviour
     private void NextDay()
     {
         Save();
+        UIManager.Instance.OnNextDay(() => LoadDay(true));
     }
 
     private void NextLocation()

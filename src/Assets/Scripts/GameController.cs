@@ -8,7 +8,12 @@ public class GameController : MonoBehaviour
     [SerializeField] private Player player;
     [SerializeField] private List<GameObject> dangerLocations;
 
-    public int currentDayIndex;
+    // The saved day, counted from 0.
+    public int currentDayIndex
+    {
+        get => PlayerPrefsController.GetInt(PlayerPrefsKeys.CurrentDay) - 1;
+        set => PlayerPrefsController.SetInt(PlayerPrefsKeys.CurrentDay, value + 1);
+    }
 
     public Player Player => player;
 

@@ -26,6 +26,8 @@ public class GameplayPanel : UIPanel
         pointerUpEntry.eventID = EventTriggerType.PointerUp;
         pointerUpEntry.callback.AddListener((data) => _nextDayRect.gameObject.GetComponent<ButtonSelectAnim>().Realese());
         _nextDayTrigger.triggers.Add(pointerUpEntry);
+
+        Signals.Get<DayCompleteSignal>().AddListener(ShowButton);
     }
 
     public override void Show(bool force = false)
@@ -60,6 +62,7 @@ public class GameplayPanel : UIPanel
 
     public void OnDayStart()
     {
+        Signals.Get<DayCompleteSignal>().AddListener(ShowButton);
         HideNextButton();
     }
 
