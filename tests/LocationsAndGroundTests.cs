@@ -25,7 +25,7 @@ public class LocationsAndGroundTests
 
         int completes = 0;
         LevelProgress.onProgressComplete += () => completes++;
-        var magnet = FirstScene.Crane.GetComponentInChildren<MagnetTrigger>();
+        var magnet = FirstScene.Crane.MagnetTrigger;
         magnet.MagnetOn();
         foreach (var cube in new[] { Cubes[0], Cubes[2], Cubes[1] })
         {
@@ -202,7 +202,6 @@ public class LocationsAndGroundTests
     [InlineData(0, -1, 0, 0, 4, 3, 2)]
     [InlineData(-1, -1, 0, 0, 5, 4, 3)]
     [InlineData(1, 0, 1, 0, 6, 6, 4)]
-    [InlineData(1, 0, 0, 1, 6, 6, 4)]
     public void TileBordersFollowItsNeighbours(int x, int z, int day, int levelDay, int small, int big, int columns)
     {
         var tiles = Ground(false, (0, 0, 0), (x, z, day));

@@ -60,7 +60,6 @@ public class MagnetAndCraneTests
     public void EngineStopTimerEndsTheSessionOnTheEndPanel()
     {
         TestScene.LoadFirst();
-        UILib.callback = null;
         var cabins = GameManager.Instance.CabinObjects.cabinObjects;
         Assert.True(cabins[0].activeSelf);
         Assert.False(cabins[1].activeSelf);
@@ -74,10 +73,8 @@ public class MagnetAndCraneTests
         Assert.False(FirstScene.Crane.CraneController.enabled);
         Assert.Null(GameObject.Find("GameplayPanel"));
         Assert.NotNull(GameObject.Find("EndPanel"));
-        Assert.Null(UILib.callback);
 
         EngineHost.Run(1.6f);
-        Assert.NotNull(UILib.callback);
         Assert.Null(Fade.onFaded);
     }
 

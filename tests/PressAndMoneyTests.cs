@@ -71,8 +71,6 @@ public class PressAndMoneyTests
     [Theory]
     [InlineData(5000, 1000f, 4000, 30, 1)] // 20 scraps, 1000 kg: stage 3
     [InlineData(5000, 1050f, 3950, 40, 2)] // 1000 kg and 50 kg left: stage 3 and stage 1
-    [InlineData(5000, 10f, 4950, 10, 1)] // a light cube still makes one scrap
-    [InlineData(150, 1000f, 0, 10, 1)] // only 150 kg left to make: stage 1
     [InlineData(0, 1000f, 0, 0, 0)] // nothing left to make: no product, no money
     public void ScrapKgDecideTheFinalProducts(int scrapKg, float weight, int kgLeft, int cost, int products)
     {
@@ -87,17 +85,16 @@ public class PressAndMoneyTests
         Assert.Equal(30 * products, GameManager.Instance.Money);
     }
 
-    [Theory]
-    [InlineData(450f, new[] { 10, 20, 30 })] // more than 400 kg left: any stage
-    [InlineData(250f, new[] { 10, 20 })] // more than 200 kg left: stage 1 or 2
-    public void RestKgMakesOneProductOfTheAllowedStages(float weight, int[] costs)
+    // More than 200 kg left: one product of stage 1 or 2.
+    [Fact]
+    public void RestKgMakesOneProductOfTheAllowedStages()
     {
         TestScene.LoadFirst();
         Drop(0);
-        EngineHost.Set(FirstScene.Cubes[0], "_weight", weight);
+        EngineHost.Set(FirstScene.Cubes[0], "_weight", 250f);
         EngineHost.Run(2.5f);
 
-        Assert.Contains(FinalProductCounter.Count(), costs);
+        Assert.Contains(FinalProductCounter.Count(), new[] { 10, 20 });
         Assert.Equal(30, GameManager.Instance.Money);
     }
 

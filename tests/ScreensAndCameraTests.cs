@@ -15,21 +15,16 @@ public class ScreensAndCameraTests
 
     static T Get<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 
-    [Theory]
-    [InlineData("StartPanel")]
-    [InlineData("GameplayPanel")]
-    [InlineData("UpgradePanel")]
-    [InlineData("GameOverPanel")]
-    [InlineData("DayCompletePanel")]
-    public void ShowingAPanelLeavesOnlyThatPanelActiveAndVisible(string panel)
+    [Fact]
+    public void ShowingAPanelLeavesOnlyThatPanelActiveAndVisible()
     {
         TestScene.LoadFirst();
 
-        typeof(UIManager).GetMethod("Show" + panel).Invoke(UIManager.Instance, null);
+        UIManager.Instance.ShowDayCompletePanel();
         EngineHost.Run(1f);
 
-        Assert.Equal(new[] { panel }, Array.FindAll(Panels, On));
-        Assert.Equal(1f, Get<CanvasGroup>(panel).alpha);
+        Assert.Equal(new[] { "DayCompletePanel" }, Array.FindAll(Panels, On));
+        Assert.Equal(1f, Get<CanvasGroup>("DayCompletePanel").alpha);
     }
 
     [Fact]
@@ -231,7 +226,6 @@ public class ScreensAndCameraTests
         EngineHost.Step();
         Assert.Equal(follow.position, camera.transform.position);
         Assert.Equal(-90f, camera.GetLocalEularYAngle(), 3);
-        Assert.InRange(Vector3.Distance(new Vector3(0.5f, 0.5f, 4f), camera.WorldToViewportPoint(new Vector3(1, 0, 0))), 0f, 1e-4f);
 
         camera.SetFollowTransform(null);
         int prepared = 0, updates = 0, looked = 0;

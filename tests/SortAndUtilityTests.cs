@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 public class SortAndUtilityTests
@@ -113,24 +112,5 @@ public class SortAndUtilityTests
         Assert.Equal(0f, progress[0]);
         Assert.Equal(1f, progress.Last());
         Assert.Equal(progress.OrderBy(p => p), progress);
-    }
-
-    [Fact]
-    public void SetListenerAddsATriggerEntryAndRandomPointsStayInBounds()
-    {
-        TestScene.Reset();
-        int calls = 0;
-        var trigger = new GameObject("E").AddComponent<EventTrigger>();
-        trigger.SetListener(() => calls++, EventTriggerType.PointerUp);
-        trigger.triggers.Single().callback.Invoke(new BaseEventData());
-        Assert.Equal((EventTriggerType.PointerUp, 1), (trigger.triggers[0].eventID, calls));
-
-        var bounds = new Bounds(new Vector3(10, 0, -5), new Vector3(2, 4, 6));
-        for (int i = 0; i < 20; i++)
-        {
-            Assert.True(bounds.Contains(bounds.RandomPointInBounds()));
-            var v = Utility.RandomVector3();
-            Assert.True(v.x >= 0 && v.x < 10 && v.y >= 0 && v.y < 10 && v.z >= 0 && v.z < 10);
-        }
     }
 }

@@ -27,7 +27,7 @@ public class SteerAndDigTests
         go.transform.position = new Vector3(0, 2, z);
         Add<DiggerController>(go, "rBody", Add<Rigidbody>(go), "moveSpeed", 5f, "maxRotationStep", 100f, "rotationStepLerpSpeed", 0.1f,
             "input", Input, "inputHandler", Add<CarInputHandler>(go, "wheels", new List<Transform>()), "child", Go("Child", go.transform),
-            "digPoint", Go("DigPoint", go.transform), "breakCurve", new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)), "layerMaskDig", (LayerMask)(-1));
+            "digPoint", Go("DigPoint", go.transform), "breakCurve", new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)), "layerMaskDig", new LayerMask { value = -1 });
         return go.transform;
     }
 

@@ -13,8 +13,6 @@ namespace UnityEngine
         internal bool asset;
         internal bool activeSelfField = true;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, (GameObject)null) { }
 
         public GameObject(string name, params Type[] components) : this(name)

@@ -13,16 +13,6 @@ namespace UnityEngine
         internal bool Live => enabled && !destroyed && !gameObject.destroyed && !gameObject.asset && gameObject.activeInHierarchy;
 
         internal virtual void Aabb(out Vector3 min, out Vector3 max) => min = max = transform.position;
-
-        public Bounds bounds
-        {
-            get
-            {
-                Aabb(out var mn, out var mx);
-                return new Bounds(new Vector3((mn.x + mx.x) / 2, (mn.y + mx.y) / 2, (mn.z + mx.z) / 2),
-                    new Vector3(mx.x - mn.x, mx.y - mn.y, mx.z - mn.z));
-            }
-        }
     }
 
     public class BoxCollider : Collider

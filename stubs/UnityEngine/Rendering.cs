@@ -65,9 +65,8 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 
     public class AudioSource : Behaviour
@@ -80,11 +79,8 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        public readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) { floats[name] = value; }
-        public void SetBool(string name, bool value) { bools[name] = value; }
+        public void SetFloat(string name, float value, float dampTime, float deltaTime) { }
+        public void SetBool(string name, bool value) { }
     }
 
     public class Camera : Behaviour

@@ -12,14 +12,12 @@ namespace UnityEngine.SceneManagement
     internal sealed class SceneData
     {
         internal readonly string name;
-        internal bool loaded = true;
         internal SceneData(string name) => this.name = name;
     }
 
     public struct Scene
     {
         internal SceneData data;
-        public string name => data?.name;
 
         public GameObject[] GetRootGameObjects()
         {
@@ -48,10 +46,9 @@ namespace UnityEngine.SceneManagement
             var s = EngineHost.scenes.LastOrDefault(x => x.name == sceneName);
             if (s == null) throw new System.ArgumentException("Scene to unload is invalid");
             foreach (var g in new Scene { data = s }.GetRootGameObjects()) Object.Destroy(g);
-            s.loaded = false;
             EngineHost.scenes.Remove(s);
             if (EngineHost.activeScene == s) EngineHost.activeScene = EngineHost.scenes.FirstOrDefault() ?? s;
-            return new AsyncOperation { progress = 1, isDone = true };
+            return new AsyncOperation { progress = 1 };
         }
 
         public static Scene GetSceneByName(string name) => new Scene { data = EngineHost.scenes.LastOrDefault(x => x.name == name) };

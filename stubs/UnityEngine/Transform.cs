@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum Space
     {
-        World,
         Self
     }
 
@@ -54,7 +53,6 @@ namespace UnityEngine
 
         public Vector3 forward => rotation * new Vector3(0, 0, 1);
         public Vector3 up => rotation * new Vector3(0, 1, 0);
-        public Vector3 right => rotation * new Vector3(1, 0, 0);
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -83,8 +81,7 @@ namespace UnityEngine
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
             var q = Quaternion.Euler(eulers.x, eulers.y, eulers.z);
-            if (relativeTo == Space.Self) lr = lr * q;
-            else rotation = q * rotation;
+            lr = lr * q;
         }
 
         public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle));
