@@ -212,7 +212,7 @@ public static class FirstScene
 
     // A crane prefab of one crane level: Crane, CraneModel, its input handler and InputControl, a magnet (MagnetTrigger,
     // "Magnet Model", on the Ignore Raycast layer) with three slots, a CraneController, and the HelicopterController that flies it.
-    public static Crane CranePrefab(int level)
+    private static Crane CranePrefab(int level)
     {
         Crane crane = null;
         EngineHost.Prefab("Crane" + level, go =>

@@ -54,6 +54,15 @@ public class LocationsAndGroundTests
 
     static CollactableCube Junk(string name) => GameObject.Find(name).GetComponent<CollactableCube>();
 
+    // A fresh start of the program with one saved value.
+    static void StartWith(string key, int value)
+    {
+        TestScene.Reset();
+        PlayerPrefs.SetInt(key, value);
+        FirstScene.Load();
+        EngineHost.Run(0.3f);
+    }
+
     // J7: after the day-complete scenario the next-day button starts the next day: the saved day goes up by one,
     // that day's objects come on, its junk completes it and the button comes back.
     [Fact]
@@ -83,10 +92,7 @@ public class LocationsAndGroundTests
     [Fact]
     public void AGameStartedAgainAtASavedDayKeepsItAndCompletesIt()
     {
-        TestScene.Reset();
-        PlayerPrefs.SetInt("CurrentDay", 2);
-        FirstScene.Load();
-        EngineHost.Run(0.3f);
+        StartWith("CurrentDay", 2);
         Assert.Equal(2, PlayerPrefsController.GetInt(PlayerPrefsKeys.CurrentDay));
         Assert.True(On("Day2") && !On("Day3"));
 
@@ -104,10 +110,7 @@ public class LocationsAndGroundTests
     [Fact]
     public void AGameStartedAgainPastTheLastLocationLosesItsLevelController()
     {
-        TestScene.Reset();
-        PlayerPrefs.SetInt("CurrentLevel", 1);
-        FirstScene.Load();
-        EngineHost.Run(0.3f);
+        StartWith("CurrentLevel", 1);
         Assert.True(LevelController.Instance == null);
     }
 
