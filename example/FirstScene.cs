@@ -262,6 +262,7 @@ public static class FirstScene
     public static CollactableCube Cube(string name, int id, float weight, Vector3 position)
     {
         var go = Go(name);
+        go.layer = 2;
         go.transform.position = position;
         return Add<CollactableCube>(go, "id", id, "_weight", weight, "scrapColorCoords", new List<Vector2>(),
             "_meshRenderers", new List<MeshRenderer> { Add<MeshRenderer>(go) });

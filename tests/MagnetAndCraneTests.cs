@@ -19,11 +19,14 @@ public class MagnetAndCraneTests
         var model = FirstScene.Crane.CraneModel;
         var cubes = FirstScene.Cubes;
         FirstScene.Crane.MagnetTrigger.MagnetOn();
+        var hover = FirstScene.Crane.transform.position.y;
 
         IntoMagnet(cubes[0], cubes[1]);
 
         Assert.Same(model.ItemSlots[0], cubes[0].transform.parent);
         Assert.Same(model.ItemSlots[1], cubes[1].transform.parent);
+        EngineHost.Run(1f);
+        Assert.InRange(FirstScene.Crane.transform.position.y, hover - 0.1f, hover + 0.1f);
         Assert.Equal(40f, model.currentWeight);
         Assert.True(model.CanTakeItem(cubes[2]));
         Assert.Null(GameObject.Find("FullIndicator"));
