@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -14,10 +13,6 @@ public class UpgradeTests
     }
 
     private static UpgradeZone Zone => GameObject.Find("UpgradeZone").GetComponent<UpgradeZone>();
-
-    // The magnet's reach: the radius of its overlap capsule.
-    private static float Reach(Crane crane) =>
-        (float)typeof(MagnetTrigger).GetField("_overlapRadius", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(crane.MagnetTrigger);
 
     private static void AssertMaxWeight(float kg, Crane crane)
     {
@@ -52,7 +47,7 @@ public class UpgradeTests
         Assert.Equal(1, GameManager.Instance.MagnetUpgrade);
         Assert.Equal("200", element.priceLabel.text);
         Assert.Equal("Vehicle1", element.imgNextVehicle.sprite.name);
-        Assert.Equal(2f, Reach(crane));
+        Assert.Equal(2f, crane.MagnetTrigger.magnetPower);
         AssertMaxWeight(150f, crane);
 
         element.btnUpgrade.onClick.Invoke();
@@ -60,7 +55,7 @@ public class UpgradeTests
         Assert.Equal(700, GameManager.Instance.Money);
         Assert.Equal(2, Zone.magnetUpgradeIndex);
         Assert.Equal("MAX", element.priceLabel.text);
-        Assert.Equal(3f, Reach(crane));
+        Assert.Equal(3f, crane.MagnetTrigger.magnetPower);
         AssertMaxWeight(200f, crane);
 
         crane.transform.position = Vector3.zero;
@@ -80,7 +75,7 @@ public class UpgradeTests
 
         EngineHost.Run(0.2f);
         Assert.Equal(2, Zone.magnetUpgradeIndex);
-        Assert.Equal(3f, Reach(FirstScene.Crane));
+        Assert.Equal(3f, FirstScene.Crane.MagnetTrigger.magnetPower);
         AssertMaxWeight(200f, FirstScene.Crane);
     }
 
@@ -109,7 +104,7 @@ public class UpgradeTests
     {
         var crane = LoadWithCrane();
         crane.MagnetTrigger.Upgrade(FirstScene.Asset<MagnetUpgrade>("M", "modifiedValue", 1.5f));
-        Assert.Equal(2.5f, Reach(crane));
+        Assert.Equal(2.5f, crane.MagnetTrigger.magnetPower);
 
         DataController.Instance.GetCraneSave().Limit = 250;
         crane.CraneModel.Upgrade(FirstScene.Asset<CraneUpgrade>("C", "dataInfo", new CraneUpgradeInfo()));
