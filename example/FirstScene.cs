@@ -293,6 +293,7 @@ public static class FirstScene
     private static void BuildPress()
     {
         var zone = Go("ShredderZone");
+        zone.layer = 2;
         zone.transform.position = new Vector3(0, 0, 20);
         var conveyor = Go("Conveyor");
         conveyor.tag = "conveyorMaterial";
@@ -307,9 +308,11 @@ public static class FirstScene
             "scrapGenPoint", Go("ScrapGenPoint", zone.transform).transform, "scrapPath", path, "pressTransform", Go("Press", zone.transform).transform,
             "pressUpPos", 3f, "pressDownPos", 0f, "particles", Add<ParticleSystem>(Go("PressParticles", zone.transform)));
         var press = Go("PressCollector", zone.transform);
+        press.layer = 2;
         var pressCollider = Add<BoxCollider>(press);
         pressCollider.isTrigger = true;
         var dropPoint = Go("PressDropPoint", zone.transform);
+        dropPoint.layer = 2;
         var dropCollider = Add<BoxCollider>(dropPoint);
         dropCollider.isTrigger = true;
         dropCollider.enabled = false;
@@ -319,6 +322,7 @@ public static class FirstScene
         zoneCollider.isTrigger = true;
         zoneCollider.size = new Vector3(10, 4, 10);
         var collector = Go("FinalProductCollector", zone.transform);
+        collector.layer = 2;
         Add<BoxCollider>(collector).isTrigger = true;
         Add<FinalProductCollector>(collector);
     }
@@ -326,6 +330,7 @@ public static class FirstScene
     private static void BuildUpgradeZone()
     {
         var zone = Go("UpgradeZone");
+        zone.layer = 2;
         zone.transform.position = new Vector3(-20, 0, 0);
         var collider = Add<BoxCollider>(zone);
         collider.isTrigger = true;

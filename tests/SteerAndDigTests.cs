@@ -91,8 +91,9 @@ public class SteerAndDigTests
         TestScene.LoadFirst();
         var crane = FirstScene.Crane.transform;
         var rotor = crane.Find("Child/RotorBig");
-        EngineHost.Run(0.5f);
+        EngineHost.Run(5f);
         var before = crane.position;
+        Assert.True(before.z > 25);
 
         Drag(300, 400);
 
