@@ -41,15 +41,9 @@ public class LocationsAndGroundTests
     // The magnet (emptied first) takes the given junk.
     static void Collect(params CollactableCube[] junk)
     {
-        var magnet = FirstScene.Crane.MagnetTrigger;
-        magnet.DropAllCollected();
-        magnet.MagnetOn();
-        EngineHost.Step();
-        foreach (var cube in junk)
-        {
-            cube.transform.position = magnet.transform.position;
-            EngineHost.Run(0.1f);
-        }
+        FirstScene.Crane.MagnetTrigger.DropAllCollected();
+        FirstScene.Crane.MagnetTrigger.MagnetOn();
+        TestScene.IntoMagnet(junk);
     }
 
     static CollactableCube Junk(string name) => GameObject.Find(name).GetComponent<CollactableCube>();

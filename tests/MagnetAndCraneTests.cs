@@ -4,14 +4,6 @@ using Xunit;
 // J3 magnet pickup and crane load, J10 crane session end, J11 boarding cranes.
 public class MagnetAndCraneTests
 {
-    private static void IntoMagnet(params CollactableCube[] cubes)
-    {
-        EngineHost.Step();
-        foreach (var cube in cubes)
-            cube.transform.position = FirstScene.Crane.MagnetTransform.position;
-        EngineHost.Run(0.5f);
-    }
-
     [Fact]
     public void MagnetPutsItemsInFreeSlotsAndDropFreesThem()
     {
@@ -21,7 +13,7 @@ public class MagnetAndCraneTests
         FirstScene.Crane.MagnetTrigger.MagnetOn();
         var hover = FirstScene.Crane.transform.position.y;
 
-        IntoMagnet(cubes[0], cubes[1]);
+        TestScene.IntoMagnet(cubes[0], cubes[1]);
 
         Assert.Same(model.ItemSlots[0], cubes[0].transform.parent);
         Assert.Same(model.ItemSlots[1], cubes[1].transform.parent);
@@ -32,7 +24,7 @@ public class MagnetAndCraneTests
         Assert.Null(GameObject.Find("FullIndicator"));
 
         FirstScene.Crane.MagnetTrigger.DropAllCollected();
-        IntoMagnet(cubes[2]);
+        TestScene.IntoMagnet(cubes[2]);
 
         Assert.Same(model.ItemSlots[0], cubes[2].transform.parent);
     }
@@ -48,7 +40,7 @@ public class MagnetAndCraneTests
         EngineHost.Step();
         FirstScene.Crane.MagnetTrigger.MagnetOn();
 
-        IntoMagnet(cubes[0], cubes[1], cubes[2], extra);
+        TestScene.IntoMagnet(cubes[0], cubes[1], cubes[2], extra);
 
         Assert.Same(model.ItemSlots[2], cubes[2].transform.parent);
         Assert.False(extra.IsCollected);

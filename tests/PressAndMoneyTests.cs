@@ -10,14 +10,10 @@ public class PressAndMoneyTests
     // The crane picks up the given cubes of the first scene.
     static MagnetTrigger PickUp(params int[] cubes)
     {
-        var magnet = FirstScene.Crane.MagnetTrigger;
-        magnet.MagnetOn();
+        FirstScene.Crane.MagnetTrigger.MagnetOn();
         FirstScene.Crane.transform.position = Vector3.zero;
-        EngineHost.Step();
-        foreach (var i in cubes)
-            FirstScene.Cubes[i].transform.position = magnet.transform.position;
-        EngineHost.Run(0.5f);
-        return magnet;
+        TestScene.IntoMagnet(cubes.Select(i => FirstScene.Cubes[i]).ToArray());
+        return FirstScene.Crane.MagnetTrigger;
     }
 
     // ... then drives over the ShredderZone and drops them in the press.

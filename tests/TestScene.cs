@@ -3,7 +3,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The tests' one shared helper: a fresh engine with the game's first scene (example/FirstScene) or a scene of
+// The tests' shared helpers: a fresh engine with the game's first scene (example/FirstScene) or a scene of
 // the test's own, built as a scene file would be (serialized fields set before Awake).
 public static class TestScene
 {
@@ -21,6 +21,15 @@ public static class TestScene
         Reset(savedLevel);
         FirstScene.Load();
         EngineHost.Step();
+    }
+
+    // The given junk is put at the spawned crane's magnet, which takes what it can.
+    public static void IntoMagnet(params CollactableCube[] cubes)
+    {
+        EngineHost.Step();
+        foreach (var cube in cubes)
+            cube.transform.position = FirstScene.Crane.MagnetTransform.position;
+        EngineHost.Run(0.5f);
     }
 
     public static void Build(System.Action build)
