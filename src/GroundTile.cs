@@ -179,7 +179,7 @@ public class GroundTile
 		{
 			GroundTile groundTile;
 			float num;
-			if (!x.gameObject.activeSelf || !x.gameObject.TryGetComponent<GroundTile>(out groundTile) || groundTile == this || this._day != groundTile._day || this._levelDay != 0 || !this._groundController.TryGetDistance(base.transform.position, groundTile.transform.position, out num) || num >= 12f)
+			if (!x.gameObject.activeSelf || !x.gameObject.TryGetComponent<GroundTile>(out groundTile) || groundTile == this || this._day != groundTile._day || !this._groundController.TryGetDistance(base.transform.position, groundTile.transform.position, out num) || num >= 12f)
 			{
 				continue;
 			}

@@ -17,7 +17,7 @@ public class InputControl : MonoBehaviour
 
     private void Update()
     {
-        if(UnityEngine.Input.touchCount > 0)
+        if(_enable && UnityEngine.Input.touchCount > 0)
         {
             var touch = UnityEngine.Input.GetTouch(0);
             if(touch.phase == TouchPhase.Began)

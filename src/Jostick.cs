@@ -28,7 +28,7 @@ public class Joystick : InputHandler
     {
         var heightFactor      = (Screen.height / mainCanvas.scaleFactor);
         var widthFactor       = (Screen.width / mainCanvas.scaleFactor);
-        var currentPos        = new Vector2(inputCurrentPos.x, inputCurrentPos.y);
+        var currentPos        = new Vector2(inputCurrentPos.x - _startPos.x, inputCurrentPos.y - _startPos.y);
         currentPos.x          = Mathf.Clamp(currentPos.x, -.5f, .5f);
         currentPos.y          = Mathf.Clamp(currentPos.y, -.5f, .5f);
         pointRectTransform.localPosition = currentPos*2;

@@ -38,6 +38,18 @@ public class LocationsAndGroundTests
         Assert.Equal(1, completes);
     }
 
+    // J7: a day within the active stage stands built, with its decors on.
+    [Fact]
+    public void ADayWithinTheActiveStageIsBuilt()
+    {
+        TestScene.LoadFirst();
+        EngineHost.Set(MenuLocation.Instance.config, "activeStage", "stage2");
+        EngineHost.Run(0.3f);
+
+        Assert.Equal(1, PlayerPrefsController.GetInt(PlayerPrefsKeys.CurrentDay));
+        Assert.True(LevelController.Instance.LocationSettings.enabled);
+    }
+
     // The magnet (emptied first) takes the given junk.
     static void Collect(params CollactableCube[] junk)
     {
@@ -118,7 +130,7 @@ public class LocationsAndGroundTests
     }
 
     // J7 OnNextButton on day 4, on the first scene with the given locations: next location (unload, Mars consequences
-    // or delay, next index saved, the screen transition that starts its day, past the last), or the ending.
+    // or delay, next index saved, the screen transition that starts its day, past the last), or the ending; each runs once.
     [Theory]
     [InlineData(-1, "SettingsB", 1, 1, "A", "B")]
     [InlineData(-1, null, 1, 0, "A")]
@@ -142,8 +154,13 @@ public class LocationsAndGroundTests
         var first = "Settings" + names[System.Math.Max(saved, 0)];
         Assert.Equal(first, LevelController.Instance.LocationSettings.name);
 
+        var log = new System.IO.StringWriter();
+        var console = System.Console.Out;
+        System.Console.SetOut(log);
         ((GameplayPanel)UIManager.Instance.GetPanelOfType(UIPanelType.GAMEPLAY)).OnNextButton();
         EngineHost.Run(8f);
+        System.Console.SetOut(console);
+        Assert.DoesNotContain("Error", log.ToString());
         if (names[0] == "Mars")
         {
             Assert.True(On("ConsequencesPanel") && !PlayerPrefs.HasKey("CurrentLevel"));
@@ -193,12 +210,13 @@ public class LocationsAndGroundTests
         return tiles;
     }
 
-    // J8: a tile finds same-day neighbours one step away (only on level day 0) and puts small/big borders and corner columns.
+    // J8: a tile finds same-day neighbours one step away, on any level day, and puts small/big borders and corner columns.
     [Theory]
     [InlineData(1, 0, 0, 0, 5, 6, 2)]
     [InlineData(0, -1, 0, 0, 4, 3, 2)]
     [InlineData(-1, -1, 0, 0, 5, 4, 3)]
     [InlineData(1, 0, 1, 0, 6, 6, 4)]
+    [InlineData(1, 0, 0, 1, 5, 6, 2)]
     public void TileBordersFollowItsNeighbours(int x, int z, int day, int levelDay, int small, int big, int columns)
     {
         var tiles = Ground(false, (0, 0, 0), (x, z, day));
@@ -249,6 +267,7 @@ public class LocationsAndGroundTests
         Assert.Equal(day == 2, On("Elevator2"));
         Assert.Equal(3, Roots("Column(Clone)"));
         Assert.True(tiles.All(t => t.IsBorderItemCreated));
+        Assert.Equal(0, Roots("Boots(Clone)(Clone)"));
 
         gc.DestroyPreviousItems();
         EngineHost.Run(1f);

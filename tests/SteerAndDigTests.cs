@@ -64,6 +64,26 @@ public class SteerAndDigTests
         Assert.True(digger.position.x > 0.5f);
     }
 
+    // The joystick takes the drag from where the touch began; input switched off moves nothing until it is on again.
+    [Fact]
+    public void TheJoystickReadsTheDragFromItsStartAndDisabledInputIsIgnored()
+    {
+        TestScene.LoadFirst();
+        var movement = GameManager.Instance.MovementManager;
+
+        Drag(-100, 0, 900);
+        Assert.True(movement.horizontalMovement < 0);
+
+        Input.Inputs(false);
+        Drag(200, 0);
+        Assert.True(movement.horizontalMovement < 0);
+
+        Input.Inputs(true);
+        EngineHost.Run(0.1f);
+        Drag(200, 0);
+        Assert.True(movement.horizontalMovement > 0);
+    }
+
     [Theory]
     [InlineData(40f, 0)]
     [InlineData(100f, -1)]
@@ -102,6 +122,39 @@ public class SteerAndDigTests
         Assert.NotEqual(0f, rotor.localEulerAngles.z);
         Assert.True(crane.position.x > before.x && crane.position.z > before.z);
         Assert.InRange(crane.eulerAngles.y, 20f, 40f);
+    }
+
+    // The crane keeps its hover over ground that dips, and ForceBreak stops its travel.
+    [Fact]
+    public void ThePlayersCraneFollowsTheGroundDownAndForceBreakStopsIt()
+    {
+        TestScene.LoadFirst();
+        var crane = FirstScene.Crane;
+        EngineHost.Run(2f);
+        GameObject.Find("Ground").transform.position += Vector3.down;
+        EngineHost.Run(2f);
+        Assert.Equal(1f, crane.transform.position.y, 1);
+
+        var body = crane.GetComponent<Rigidbody>();
+        Assert.True(body.velocity.z > 1);
+        crane.GetComponent<HelicopterController>().ForceBreak();
+        Assert.Equal(0f, new Vector2(body.velocity.x, body.velocity.z).magnitude, 3);
+    }
+
+    // After a release the crane's model turns toward its drift angle and breaks only once it has turned past 34 degrees.
+    [Fact]
+    public void TheCraneBreaksOnlyAfterItsModelTurnsPastTheLimit()
+    {
+        TestScene.LoadFirst();
+        var controller = FirstScene.Crane.CraneController;
+        Set(controller, "carModel", Go("Model", controller.transform).transform, "rotationAngle", 40f);
+        bool IsBreak() => (bool)controller.GetType().GetField("IsBreak", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(controller);
+
+        Drag(0, 100);
+        Drag(0, 100);
+        Assert.False(IsBreak());
+        EngineHost.Drag(new Vector2(540, 960), new Vector2(540, 1060), 60);
+        Assert.True(IsBreak());
     }
 
     [Theory]

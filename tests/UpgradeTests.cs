@@ -109,6 +109,7 @@ public class UpgradeTests
         DataController.Instance.GetCraneSave().Limit = 250;
         crane.CraneModel.Upgrade(FirstScene.Asset<CraneUpgrade>("C", "dataInfo", new CraneUpgradeInfo()));
         Assert.Equal(250f, crane.CraneModel.maxKgLimit);
+        Assert.Equal(0f, crane.CraneModel.currentWeight);
     }
 
     [Fact]

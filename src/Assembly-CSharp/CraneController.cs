@@ -102,7 +102,7 @@ public class CraneController : VehicleController
 		{
 			this.forwardSpeed = 0f;
 		}
-		if (Mathf.Abs(vector.y) > 34f)
+		if (Mathf.Abs(Mathf.DeltaAngle(0f, vector.y)) > 34f)
 		{
 			this.PreBreakState = false;
 			this.IsBreak = true;

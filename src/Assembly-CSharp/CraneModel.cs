@@ -72,7 +72,7 @@ public class CraneModel : MonoBehaviour
 		{
 			limit
 		});
-		this.maxKgLimit = (this.currentWeight = Mathf.RoundToInt(limit));
+		this.maxKgLimit = Mathf.RoundToInt(limit);
 		this.maxAngle = upgrade.DataInfo.HeadMaxAngle;
 		this.IdleAnimation();
 		this.GenerateWeightUI(Mathf.RoundToInt(limit));

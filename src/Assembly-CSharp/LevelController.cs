@@ -105,7 +105,6 @@ public class LevelController : MonoBehaviour
             if (_currentDay == 4 && _locationSettings.EndingVariants.Length > 0)
                 MarsMissionController.OnAsteroidPoor?.Invoke(0);
 
-            callback?.Invoke();
             StartCoroutine(WaitSeconds(0.75f,
                 callback));
         }));
@@ -191,6 +190,7 @@ public class LevelController : MonoBehaviour
             var selectedScenario = GetLocationSettings(SceneManager
                 .GetAllScenes()
                 .SelectMany(item => item.GetRootGameObjects())
+                .Where(item => item != _locationSettings.gameObject)
                 .ToArray());
             selectedScenario.gameObject.SetActive(true);
         }

@@ -35,7 +35,7 @@ public class BorderCreationParameter : BorderItem
         _item = obj;
         obj.GetComponent<ItemBase>().directionToPlayer = _direction;
 
-        Object.Instantiate(ObjectPool.Instance.GetGameObject(ResourcePaths.BootsPrefab, obj.transform));
+        ObjectPool.Instance.GetGameObject(ResourcePaths.BootsPrefab, obj.transform);
 
         return obj;
     }
@@ -56,11 +56,11 @@ public class ColumnCreationParameter : BorderItem
     public override GameObject Create()
     {
         _tile.IsBorderItemCreated = true;
-        var obj = ObjectPool.Instance.GetGameObject(this._prefab, TilePosition, Quaternion.identity);
+        var obj = ObjectPool.Instance.GetGameObject(this._prefab, TilePosition, Quaternion.Euler(0, _angle, 0));
         _item = obj;
         obj.GetComponent<ItemBase>().directionToPlayer = Vector3.zero;
 
-        Object.Instantiate(ObjectPool.Instance.GetGameObject(ResourcePaths.BootsPrefab, obj.transform));
+        ObjectPool.Instance.GetGameObject(ResourcePaths.BootsPrefab, obj.transform);
 
         return obj;
     }

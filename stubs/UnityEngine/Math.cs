@@ -85,6 +85,12 @@ namespace UnityEngine
             return Angle(from, to) * Mathf.Sign(Dot(axis, Cross(from, to)));
         }
 
+        public static Vector3 Project(Vector3 v, Vector3 onNormal)
+        {
+            float s = Dot(onNormal, onNormal);
+            return s < Mathf.Epsilon ? new Vector3(0, 0, 0) : onNormal * (Dot(v, onNormal) / s);
+        }
+
         public static Vector3 ProjectOnPlane(Vector3 v, Vector3 normal)
         {
             float s = Dot(normal, normal);
@@ -275,7 +281,7 @@ namespace UnityEngine
             return Math.Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
         }
 
-        internal static float DeltaAngle(float current, float target)
+        public static float DeltaAngle(float current, float target)
         {
             float d = (target - current) % 360f;
             if (d < 0f)

@@ -73,7 +73,7 @@ public class HelicopterController : VehicleController
         Vector2 dir = input.Current;
         Vector3 inputVector = transform.InverseTransformVector(new Vector3(dir.x, 0, dir.y));
 
-        bool enterAreaH = Physics.Raycast(transform.position, -transform.up, out rHit, height);
+        bool enterAreaH = Physics.Raycast(transform.position, -transform.up, out rHit, 100);
 
         if (enterAreaH)
         {
@@ -167,7 +167,7 @@ public class HelicopterController : VehicleController
 
     public override void ForceBreak()
     {
-        rBody.velocity = Vector3.ProjectOnPlane(rBody.velocity,Vector3.zero) + Vector3.up*0.1f*Time.deltaTime;
+        rBody.velocity = Vector3.Project(rBody.velocity,Vector3.up) + Vector3.up*0.1f*Time.deltaTime;
     }
 
     public void UpdateMagnetLine()

@@ -48,7 +48,7 @@ public class LocationSettings : MonoBehaviour
 
         int i = MenuLocation.Instance.config.GetStageIndex(MenuLocation.Instance.config.GetActiveStage());
 
-        this.enabled = index < (i + 1) % (i + 1) + 1;
+        this.enabled = index < i + 1;
         foreach (var obj in _environmentData.EnvironmentDecors)
         {
             if (obj == null)
