@@ -144,12 +144,35 @@ public class ScreensAndCameraTests
         Assert.Equal((1, 1), (started, ended));
         Assert.False(On("OverloadIndicator"));
         Assert.False(On("GameplayPanel"));
+
+        UIManager.Instance.ShowOverloadIndicator(() => ended++);
+        EngineHost.Run(2f);
+        Get<OverloadIndicatorUI>("OverloadIndicator").Reset();
+        EngineHost.Run(10f);
+        Assert.Equal("0:00", Get<TextMeshProUGUI>("Timer").text);
+        Assert.Equal(1, ended);
+    }
+
+    [Fact]
+    public void ProgressionShowsAgainAfterItHid()
+    {
+        TestScene.LoadFirst();
+        var progression = Get<ProgressionUI>("ProgressionUI");
+        int shown = 0;
+        progression.Show(() => shown++);
+        EngineHost.Run(1f);
+        progression.Show(() => shown++);
+        EngineHost.Run(0.35f);
+
+        Assert.Equal(1, shown);
+        Assert.Equal(Vector3.one, progression.transform.localScale);
+        Assert.Equal(1f, Get<CanvasGroup>("ProgressionCg").alpha);
     }
 
     [Theory]
     [InlineData(SceneLoadingType.AppStart, "FirstLoad", 11f)]
     [InlineData(SceneLoadingType.LocationLoad, "LocationLoad", 7f)]
-    [InlineData(SceneLoadingType.DayChange, "Day1", 9f)]
+    [InlineData(SceneLoadingType.DayChange, "Day2", 9f)]
     public void LoadingPanelFillsItsBarPerLoadTypeThenHides(SceneLoadingType type, string splash, float seconds)
     {
         TestScene.LoadFirst();
@@ -160,6 +183,8 @@ public class ScreensAndCameraTests
         UIManager.Instance.InitSceneLoadingPanel(SceneManager.LoadSceneAsync(FirstScene.LocationName, LoadSceneMode.Additive), false);
         EngineHost.Run(1f);
         Assert.Equal(1f, Get<CanvasGroup>("SceneLoadingPanel").alpha);
+        Assert.InRange(fill.fillAmount, 0.1f, 0.5f);
+        Assert.StartsWith("Initializing ", Get<TextMeshProUGUI>("LoadingText").text);
         EngineHost.Run(seconds - 1f);
 
         Assert.Equal(1f, fill.fillAmount);

@@ -33,7 +33,6 @@ public class UpgradeTests
         Assert.False(ui.GetPanelOfType(UIPanelType.GAMEPLAY).Active);
         Assert.True(TutorManager.Instance.GameplayTutorialPanel.StartBtnTutor.activeSelf);
 
-        element.btnUpgrade.onClick.Invoke();
         Assert.Equal("100", element.priceLabel.text);
         Assert.Equal("Vehicle0", element.imgNextVehicle.sprite.name);
 

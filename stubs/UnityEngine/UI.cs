@@ -3,7 +3,10 @@ using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
-    public class VertexHelper { }
+    public class VertexHelper
+    {
+        public void Clear() { }
+    }
 
     public class Graphic : MonoBehaviour
     {

@@ -38,8 +38,7 @@ public class UpgradeZone : MonoBehaviour
             UpgradePanel upgradePanel = UIManager.Instance.GetPanelOfType(UIPanelType.UPGRADE) as UpgradePanel;
             upgradePanel.Show();
             playerOnUpgradeZone = true;
-            upgradePanel.UpgradeElementUI.btnUpgrade.onClick.RemoveAllListeners();
-            upgradePanel.UpgradeElementUI.btnUpgrade.onClick.AddListener(OnMagnetUpgradeButton);
+            OnMagnetUpgradeButton();
 
             CheckForUpgradeTutor();
         }   

@@ -14,6 +14,7 @@ public abstract class UIPanel : MonoBehaviour
     public virtual void Show(bool force = false)
     {
         gameObject.SetActive(true);
+        DOTween.Kill(canvasGroup);
 
         if (!force)
         {

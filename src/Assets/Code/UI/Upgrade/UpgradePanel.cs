@@ -40,6 +40,7 @@ public class UpgradePanel : UIPanel
         {
             Destroy(info.gameObject);
         }
+        infoUIList.Clear();
     }
 
     public void Hide()

@@ -22,9 +22,9 @@ public class ButtonSelectAnim : MonoBehaviour
         var _min = min;
         var _max = max;
 
-        DOTween.To(() => min, x => rectTransform.sizeDelta = min = x, max, 0.15f).OnComplete(() =>
+        DOTween.To(() => min, x => rectTransform.sizeDelta = min = x, max, 0.15f).SetUpdate(true).OnComplete(() =>
         {
-            DOTween.To(() => max, x => rectTransform.sizeDelta = max = x, _min, 0.15f);
+            DOTween.To(() => max, x => rectTransform.sizeDelta = max = x, _min, 0.15f).SetUpdate(true);
         });
     }
 

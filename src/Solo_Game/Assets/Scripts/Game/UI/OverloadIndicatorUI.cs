@@ -23,6 +23,7 @@ public class OverloadIndicatorUI : IndicatorUI
     public override void Reset()
     {
         base.Reset();
+        StopTimer();
         SetTimerText(0);
     }
 

@@ -81,7 +81,7 @@ public class ProgressBarUI : MonoBehaviour
         float start = oldPercent ?? imgFillMask.fillAmount;
         float end = fillPercent;
 
-        DOTween.To(f => OnProgressUpdate(f), start, end, 1)
+        DOTween.To(f => OnProgressUpdate(f), start, end, duration)
             .SetEase(ease)
             .OnComplete(audioSource.Stop)
             .OnKill(audioSource.Stop);

@@ -45,6 +45,7 @@ public class ProgressionUI : MonoBehaviour
     public void Show(System.Action callback)
     {
         cg.alpha = 0;
+        transform.localScale = Vector3.one;
         content.localScale = Vector3.zero;
 
         cg.DOFade(1, 0.3f);

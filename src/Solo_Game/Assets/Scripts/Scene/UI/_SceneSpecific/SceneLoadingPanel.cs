@@ -59,7 +59,7 @@ public class SceneLoadingPanel : UIPanel
                 .SetUpdate(UpdateType.Normal)
                 .OnComplete(() => 
                 {  
-                    barUpdateTweener = DOTween.To(x => SetBarValue(x), 0.99f*8, 1, duration: 0.8f)
+                    barUpdateTweener = DOTween.To(x => SetBarValue(x), 0.99f*8, 8, duration: 0.8f)
                         .OnUpdate(() => UpdateSplash(barFill.fillAmount))
                         .SetEase(Ease.OutQuad)
                         .OnComplete(()=>
@@ -91,7 +91,7 @@ public class SceneLoadingPanel : UIPanel
                 .SetUpdate(UpdateType.Normal)
                 .OnComplete(() =>
                 { 
-                    barUpdateTweener = DOTween.To(x => SetBarValue(x), 0.9f*8, 1, duration: 0.8f)
+                    barUpdateTweener = DOTween.To(x => SetBarValue(x), 0.9f*8, 8, duration: 0.8f)
                         .OnUpdate(() => UpdateSplash(barFill.fillAmount))
                         .SetEase(Ease.OutQuad)
                         .OnComplete(()=>
@@ -123,7 +123,7 @@ public class SceneLoadingPanel : UIPanel
                 .SetUpdate(UpdateType.Normal)
                 .OnComplete(() => 
                 {
-                    barUpdateTweener = DOTween.To(x => SetBarValue(x), 0.9f*8, 1, duration: 0.8f)
+                    barUpdateTweener = DOTween.To(x => SetBarValue(x), 0.9f*8, 8, duration: 0.8f)
                         .OnUpdate(() => UpdateSplash(barFill.fillAmount))
                         .SetEase(Ease.OutQuad)
                         .OnComplete(()=>
@@ -155,7 +155,7 @@ public class SceneLoadingPanel : UIPanel
                 .SetUpdate(UpdateType.Normal)
                 .OnComplete(() => 
                 {  
-                    barUpdateTweener = DOTween.To(x => SetBarValue(x), 0.99f*8, 1, duration: 0.8f)
+                    barUpdateTweener = DOTween.To(x => SetBarValue(x), 0.99f*8, 8, duration: 0.8f)
                         .OnUpdate(() => UpdateSplash(barFill.fillAmount))
                         .SetEase(Ease.OutQuad)
                         .OnComplete(()=>
@@ -184,7 +184,7 @@ public class SceneLoadingPanel : UIPanel
                 .SetUpdate(UpdateType.Normal)
                 .OnComplete(() =>
                 { 
-                    barUpdateTweener = DOTween.To(x => SetBarValue(x), 0.9f*8, 1, duration: 0.8f)
+                    barUpdateTweener = DOTween.To(x => SetBarValue(x), 0.9f*8, 8, duration: 0.8f)
                         .OnUpdate(() => UpdateSplash(barFill.fillAmount))
                         .SetEase(Ease.OutQuad)
                         .OnComplete(()=>
@@ -213,7 +213,7 @@ public class SceneLoadingPanel : UIPanel
                 .SetUpdate(UpdateType.Normal)
                 .OnComplete(() => 
                 {
-                    barUpdateTweener = DOTween.To(x => SetBarValue(x), 0.9f*8, 1, duration: 0.8f)
+                    barUpdateTweener = DOTween.To(x => SetBarValue(x), 0.9f*8, 8, duration: 0.8f)
                         .OnUpdate(() => UpdateSplash(barFill.fillAmount))
                         .SetEase(Ease.OutQuad)
                         .OnComplete(()=>
@@ -268,14 +268,15 @@ public class SceneLoadingPanel : UIPanel
 
     private void SetBarValue(float value)
     {
-        barFill.fillAmount = value;
+        barFill.fillAmount = value / 8;
+        UpdateBar(value);
     }
 
     private void UpdateSplash(float value)
     {
         if (SceneManagement.Instance.LoadType == SceneLoadingType.DayChange)
         {
-            int curTarget = Mathf.Clamp(Mathf.CeilToInt((barFill.fillAmount - 0.99f) * 100/8), 1, dayChangeSplashes.Count);
+            int curTarget = Mathf.Clamp(Mathf.CeilToInt(barFill.fillAmount * dayChangeSplashes.Count), 1, dayChangeSplashes.Count);
 
             if (splashImage.sprite != dayChangeSplashes[curTarget-1])
                 splashImage.sprite = dayChangeSplashes[curTarget-1];
