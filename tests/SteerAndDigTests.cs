@@ -8,8 +8,10 @@ public class SteerAndDigTests
 {
     static InputControl Input => GameObject.Find("InputControl").GetComponent<InputControl>();
 
-    static float F(object o, string name) =>
-        (float)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+    static object Field(object o, string name) =>
+        o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+
+    static float F(object o, string name) => (float)Field(o, name);
 
     static void Drag(float dx, float dy, float x = 540, float y = 960) => EngineHost.Drag(new Vector2(x, y), new Vector2(x + dx, y + dy), 10);
 
@@ -148,7 +150,7 @@ public class SteerAndDigTests
         TestScene.LoadFirst();
         var controller = FirstScene.Crane.CraneController;
         Set(controller, "carModel", Go("Model", controller.transform).transform, "rotationAngle", 40f);
-        bool IsBreak() => (bool)controller.GetType().GetField("IsBreak", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(controller);
+        bool IsBreak() => (bool)Field(controller, "IsBreak");
 
         Drag(0, 100);
         Drag(0, 100);

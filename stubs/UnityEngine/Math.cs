@@ -91,11 +91,7 @@ namespace UnityEngine
             return s < Mathf.Epsilon ? new Vector3(0, 0, 0) : onNormal * (Dot(v, onNormal) / s);
         }
 
-        public static Vector3 ProjectOnPlane(Vector3 v, Vector3 normal)
-        {
-            float s = Dot(normal, normal);
-            return s < Mathf.Epsilon ? v : v - normal * (Dot(v, normal) / s);
-        }
+        public static Vector3 ProjectOnPlane(Vector3 v, Vector3 normal) => v - Project(v, normal);
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
