@@ -10,7 +10,7 @@ public class LocationsAndGroundTests
 {
     static bool On(string name) => GameObject.Find(name) != null;
 
-    // J7: the first scene loads its location, raises the saved day, sets the day up; the magnet's junk completes it once.
+    // The first scene loads its location, raises the saved day, sets the day up; the magnet's junk completes it once.
     [Fact]
     public void FirstLoadRaisesTheDayAndCollectedJunkCompletesItOnce()
     {
@@ -38,7 +38,7 @@ public class LocationsAndGroundTests
         Assert.Equal(1, completes);
     }
 
-    // J7: a day within the active stage stands built, with its decors on.
+    // A day within the active stage stands built, with its decors on.
     [Fact]
     public void ADayWithinTheActiveStageIsBuilt()
     {
@@ -69,7 +69,7 @@ public class LocationsAndGroundTests
         EngineHost.Run(0.3f);
     }
 
-    // J7: after the day-complete scenario the next-day button starts the next day: the saved day goes up by one,
+    // After the day-complete scenario the next-day button starts the next day: the saved day goes up by one,
     // that day's objects come on, its junk completes it and the button comes back.
     [Fact]
     public void TheNextDayButtonStartsTheNextDayUntilDayThree()
@@ -94,7 +94,7 @@ public class LocationsAndGroundTests
         Assert.True(On("NextDayTrigger"));
     }
 
-    // J7: a game started again at a saved day keeps that day, can complete it and goes on from it.
+    // A game started again at a saved day keeps that day, can complete it and goes on from it.
     [Fact]
     public void AGameStartedAgainAtASavedDayKeepsItAndCompletesIt()
     {
@@ -112,7 +112,7 @@ public class LocationsAndGroundTests
         Assert.True(On("Day3"));
     }
 
-    // J7: a game started again past the last location has no level controller, as the last location's end leaves it.
+    // A game started again past the last location has no level controller, as the last location's end leaves it.
     [Fact]
     public void AGameStartedAgainPastTheLastLocationLosesItsLevelController()
     {
@@ -129,7 +129,7 @@ public class LocationsAndGroundTests
         EngineHost.Set(settings[0], "_endingVariants", settings.Skip(1).Select(x => x.gameObject).ToArray());
     }
 
-    // J7 OnNextButton on day 4, on the first scene with the given locations: next location (unload, Mars consequences
+    // OnNextButton on day 4, on the first scene with the given locations: next location (unload, Mars consequences
     // or delay, next index saved, the screen transition that starts its day, past the last), or the ending; each runs once.
     [Theory]
     [InlineData(-1, "SettingsB", 1, 1, "A", "B")]
@@ -210,7 +210,7 @@ public class LocationsAndGroundTests
         return tiles;
     }
 
-    // J8: a tile finds same-day neighbours one step away, on any level day, and puts small/big borders and corner columns.
+    // A tile finds same-day neighbours one step away, on any level day, and puts small/big borders and corner columns.
     [Theory]
     [InlineData(1, 0, 0, 0, 5, 6, 2)]
     [InlineData(0, -1, 0, 0, 4, 3, 2)]
@@ -225,7 +225,7 @@ public class LocationsAndGroundTests
         Assert.Equal(new[] { small, big, columns }, new[] { "Small", "Big", "Column" }.Select(n => Count(tiles[0].transform, n + "(Clone)")));
     }
 
-    // J8: a surrounded tile gets a fence only if a neighbour is nearer the centre; the stage's ground material and decor.
+    // A surrounded tile gets a fence only if a neighbour is nearer the centre; the stage's ground material and decor.
     [Theory]
     [InlineData(0, true)]
     [InlineData(5, false)]
@@ -241,7 +241,7 @@ public class LocationsAndGroundTests
         Assert.Equal(!underConstruction, centre.Find($"Environment(X{x}-Z0)") != null);
     }
 
-    // J8: the controller unlocks indicators per day, creates border items and a default column per tile from the pool, removes them.
+    // The controller unlocks indicators per day, creates border items and a default column per tile from the pool, removes them.
     [Theory]
     [InlineData(1)]
     [InlineData(2)]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J3 magnet pickup and crane load, J10 crane session end, J11 boarding cranes.
+// Magnet pickup and crane load, the crane session end, boarding cranes.
 public class MagnetAndCraneTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J4 (press junk into products) and J6 (money and level sequence), in the first scene.
+// Pressing junk into products, money and the level sequence, in the first scene.
 public class PressAndMoneyTests
 {
     static string MoneyText => GameObject.Find("MoneyText").GetComponent<TMPro.TextMeshProUGUI>().text;

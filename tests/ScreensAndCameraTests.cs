@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// J9 screens (UIManager and its panels) and J12 camera, run from their start on the first scene.
+// Screens (UIManager and its panels) and the camera, run from their start on the first scene.
 public class ScreensAndCameraTests
 {
     static readonly string[] Panels = { "StartPanel", "GameplayPanel", "UpgradePanel", "GameOverPanel", "SceneLoadingPanel", "DayCompletePanel" };

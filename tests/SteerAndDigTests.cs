@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static FirstScene;
 
-// J1 steer by touch, J2 dig: drags and taps through InputControl on the first scene, with a digger, a helicopter and tiles added.
+// Steer by touch and dig: drags and taps through InputControl on the first scene, with a digger, a helicopter and tiles added.
 public class SteerAndDigTests
 {
     static InputControl Input => GameObject.Find("InputControl").GetComponent<InputControl>();
