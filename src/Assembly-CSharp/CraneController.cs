@@ -29,19 +29,19 @@ public class CraneController : VehicleController
 
 	protected override void UpdateState(Vector3 inputDelta)
 	{
-		float num = this.acceleration * 40f;
+		float accelerationBonus = this.acceleration * 40f;
 		this.inputHandler.SetActive(true);
-		this.localForwardSpeed = Mathf.MoveTowards(this.localForwardSpeed, this.handlingData.forwardSpeed + num, this.horsePower * Time.deltaTime);
-		this.localBackwardSpeed = Mathf.MoveTowards(this.localBackwardSpeed, this.handlingData.backwardSpeed + num, this.horsePower * Time.deltaTime);
-		float num2 = this.localForwardSpeed;
-		float num3 = this.localBackwardSpeed;
+		this.localForwardSpeed = Mathf.MoveTowards(this.localForwardSpeed, this.handlingData.forwardSpeed + accelerationBonus, this.horsePower * Time.deltaTime);
+		this.localBackwardSpeed = Mathf.MoveTowards(this.localBackwardSpeed, this.handlingData.backwardSpeed + accelerationBonus, this.horsePower * Time.deltaTime);
+		float loadedForwardSpeed = this.localForwardSpeed;
+		float loadedBackwardSpeed = this.localBackwardSpeed;
 		if (GameSessionController.Instance.CurrentGameMode != GameMode.finalMission)
 		{
 			float currentWeight = base.GetComponent<CraneModel>().currentWeight;
-			num2 = this.localForwardSpeed * Mathf.Pow(this.forwardSpeedRatio, currentWeight);
-			num3 = this.localBackwardSpeed * Mathf.Pow(this.backwardSpeedRatio, currentWeight);
+			loadedForwardSpeed = this.localForwardSpeed * Mathf.Pow(this.forwardSpeedRatio, currentWeight);
+			loadedBackwardSpeed = this.localBackwardSpeed * Mathf.Pow(this.backwardSpeedRatio, currentWeight);
 		}
-		this.onlyLocalSpeed = ((inputDelta.y <= 0f) ? num2 : num3);
+		this.onlyLocalSpeed = ((inputDelta.y <= 0f) ? loadedForwardSpeed : loadedBackwardSpeed);
 		float z = this.speedMaxCaterpillarRotateValue * Mathf.InverseLerp(0f, this.onlyLocalSpeed, Mathf.Abs(this.speed));
 		this.craneBody.localEulerAngles = new Vector3(0f, 0f, -z);
 		this.PreBreak();
@@ -92,8 +92,8 @@ public class CraneController : VehicleController
 		{
 			this.localEulerAnglesBeforeBreak = this.carModel.transform.localEulerAngles;
 		}
-		Vector3 vector = new Vector3(Mathf.MoveTowardsAngle(this.carModel.transform.localEulerAngles.x, this.localEulerAnglesBeforeBreak.x, 50f * Time.deltaTime), Mathf.MoveTowardsAngle(this.carModel.transform.localEulerAngles.y, -this.rotationAngle * this.MultiplyDurift, 50f * Time.deltaTime), Mathf.MoveTowardsAngle(this.carModel.transform.localEulerAngles.z, this.localEulerAnglesBeforeBreak.z, 50f * Time.deltaTime));
-		this.carModel.transform.localEulerAngles = vector;
+		Vector3 newEulerAngles = new Vector3(Mathf.MoveTowardsAngle(this.carModel.transform.localEulerAngles.x, this.localEulerAnglesBeforeBreak.x, 50f * Time.deltaTime), Mathf.MoveTowardsAngle(this.carModel.transform.localEulerAngles.y, -this.rotationAngle * this.MultiplyDurift, 50f * Time.deltaTime), Mathf.MoveTowardsAngle(this.carModel.transform.localEulerAngles.z, this.localEulerAnglesBeforeBreak.z, 50f * Time.deltaTime));
+		this.carModel.transform.localEulerAngles = newEulerAngles;
 		if (this.StrongPowerState)
 		{
 			this.forwardSpeed = 1f;
@@ -102,7 +102,7 @@ public class CraneController : VehicleController
 		{
 			this.forwardSpeed = 0f;
 		}
-		if (Mathf.Abs(Mathf.DeltaAngle(0f, vector.y)) > 34f)
+		if (Mathf.Abs(Mathf.DeltaAngle(0f, newEulerAngles.y)) > 34f)
 		{
 			this.PreBreakState = false;
 			this.IsBreak = true;
@@ -133,18 +133,18 @@ public class CraneController : VehicleController
 
 	private void UpdateWheels()
 	{
-		float num;
+		float steerAngle;
 		if (Mathf.Abs(this.carControllerVisual.acceleration.x) > 0.1f)
 		{
-			num = 30f * this.carControllerVisual.acceleration.x * this.wheelVisualRotateSide;
+			steerAngle = 30f * this.carControllerVisual.acceleration.x * this.wheelVisualRotateSide;
 		}
 		else
 		{
-			num = 30f * -this.carControllerVisual.acceleration.z;
+			steerAngle = 30f * -this.carControllerVisual.acceleration.z;
 		}
-		if (Mathf.Abs(num) > 0.1f)
+		if (Mathf.Abs(steerAngle) > 0.1f)
 		{
-			this.wheelSteer.y = num;
+			this.wheelSteer.y = steerAngle;
 		}
 		else
 		{
@@ -153,9 +153,9 @@ public class CraneController : VehicleController
 		this.wheelF1.transform.localRotation = Quaternion.Euler(this.wheelVisual * 1.2f + this.wheelSteer);
 		this.mainArm.transform.localRotation = Quaternion.Euler(this.wheelVisual * 0.2f);
 		this.barBone.transform.localRotation = Quaternion.Euler(-this.wheelSteer);
-		foreach (Transform transform in this.wheelVisauls)
+		foreach (Transform wheel in this.wheelVisauls)
 		{
-			transform.localRotation = Quaternion.Euler(this.wheelVisual);
+			wheel.localRotation = Quaternion.Euler(this.wheelVisual);
 		}
 	}
 
@@ -193,24 +193,23 @@ public class CraneController : VehicleController
 			this.MagnetRotateX();
 			yield return null;
 		}
-		yield break;
 	}
 
 	private void MagnetRotateX()
 	{
 		Vector3 forward = this.magnetTransform.forward;
 		forward.y = 0f;
-		Vector3 forward2 = this.magnetTrigger.TriggerPoint - this.magnetTransform.position;
-		Vector3 axis = Vector3.Cross(forward, forward2);
-		float num = Vector3.Angle(forward, forward2);
-		Vector3 rhs = Vector3.Cross(forward, forward2);
+		Vector3 toTrigger = this.magnetTrigger.TriggerPoint - this.magnetTransform.position;
+		Vector3 axis = Vector3.Cross(forward, toTrigger);
+		float angle = Vector3.Angle(forward, toTrigger);
+		Vector3 rhs = Vector3.Cross(forward, toTrigger);
 		if (Vector3.Dot(axis, rhs) < 0f)
 		{
-			this.MagnetAccAnim(this.cranePrefab.MagnetTransform, axis, -num);
+			this.MagnetAccAnim(this.cranePrefab.MagnetTransform, axis, -angle);
 		}
 		else
 		{
-			this.MagnetAccAnim(this.cranePrefab.MagnetTransform, axis, num);
+			this.MagnetAccAnim(this.cranePrefab.MagnetTransform, axis, angle);
 		}
 	}
 
@@ -259,7 +258,7 @@ public class CraneController : VehicleController
 
 	public void onMagnetPowerChanged(int maxWeight)
 	{
-		base.GetComponent<CraneModel>().maxKgLimit = (float)maxWeight;
+		base.GetComponent<CraneModel>().maxKgLimit = maxWeight;
 	}
 
 	private void OnDestroy()

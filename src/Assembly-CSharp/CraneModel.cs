@@ -61,7 +61,7 @@ public class CraneModel : MonoBehaviour
 	{
 		this.UpgradeBar(0.5f);
 		this.rootBarRenderer.material = this._greenMaterial;
-		this._redColor = Color.white;
+		this._barColor = Color.white;
 		this.barRenderer.transform.localEulerAngles = new Vector3(0f, 90f, 0f);
 		this.headArm.localEulerAngles = new Vector3(0f, 0f, 0f);
 		this.mainArm.localEulerAngles = new Vector3(0f, 0f, 0f);
@@ -91,14 +91,14 @@ public class CraneModel : MonoBehaviour
 			this.currentWeight,
 			this.maxKgLimit
 		});
-		float num = this.currentWeight / this.maxKgLimit;
+		float fillRatio = this.currentWeight / this.maxKgLimit;
 		if (this.NeedToActivate(item as ActivatedItem))
 		{
 			this.activatedItemWeight += item.Weight;
 		}
-		this.UpdateBar(num);
-		((GameplayPanel)UIManager.Instance.GetPanelOfType(UIPanelType.GAMEPLAY)).ProgressBarUI.UpdateFill(num);
-		if (num >= 1f)
+		this.UpdateBar(fillRatio);
+		((GameplayPanel)UIManager.Instance.GetPanelOfType(UIPanelType.GAMEPLAY)).ProgressBarUI.UpdateFill(fillRatio);
+		if (fillRatio >= 1f)
 		{
 			if (this.state != CraneModel.State.full)
 			{
@@ -109,7 +109,7 @@ public class CraneModel : MonoBehaviour
 				UIManager.Instance.ShowFullIndicator();
 			}
 		}
-		else if (num >= 0.8f && this.state != CraneModel.State.full)
+		else if (fillRatio >= 0.8f && this.state != CraneModel.State.full)
 		{
 			this.state = CraneModel.State.full;
 			this.headArm.DOLocalRotate(new Vector3(0f, 0f, 0f), 1f, RotateMode.Fast).SetEase(Ease.OutSine);
@@ -161,13 +161,13 @@ public class CraneModel : MonoBehaviour
 		this.headArm.localEulerAngles = new Vector3(0f, 0f, Mathf.Min(this.maxAngle, (this.currentWeight - 100f) / this.maxKgLimit * this.maxAngle));
 		if (value >= 1f)
 		{
-			this._redColor = Color.red;
+			this._barColor = Color.red;
 			this.barRenderer.material = this._redMaterial;
 			this.state = CraneModel.State.overload;
 		}
 		else if (value >= 0.8f)
 		{
-			this._redColor = Color.red;
+			this._barColor = Color.red;
 			this.barRenderer.material = this._redMaterial;
 		}
 		else
@@ -175,34 +175,34 @@ public class CraneModel : MonoBehaviour
 			this.barRenderer.material.mainTextureOffset = new Vector2(((0.6f - value) * 3f).CastLimit(0f, 1f), 0f);
 			if (value > 0.277f)
 			{
-				this._redColor = Color.Lerp(Color.Lerp(Color.white, Color.yellow, (value - 0.277f) * 2.84f), Color.Lerp(Color.white, Color.yellow, (0.8f - value) * 1.951f), value * 5f - 0f);
+				this._barColor = Color.Lerp(Color.Lerp(Color.white, Color.yellow, (value - 0.277f) * 2.84f), Color.Lerp(Color.white, Color.yellow, (0.8f - value) * 1.951f), value * 5f - 0f);
 				this.barRenderer.material = this._greenMaterial;
 			}
 			else if (value < 0.172f)
 			{
-				this._redColor = Color.Lerp(Color.Lerp(Color.white, Color.red, (0.172f - value) * 11.62f), Color.Lerp(Color.white, Color.white, (0f - value) * 5.81f), 1f - value * 5.814f);
-				this.barRenderer.material = this._ornageMaterial;
+				this._barColor = Color.Lerp(Color.Lerp(Color.white, Color.red, (0.172f - value) * 11.62f), Color.Lerp(Color.white, Color.white, (0f - value) * 5.81f), 1f - value * 5.814f);
+				this.barRenderer.material = this._orangeMaterial;
 			}
 			if (value > 0.172f)
 			{
 				if (value < 0.277f)
 				{
-					this._redColor = Color.Lerp(Color.Lerp(Color.white, Color.yellow, (value - 0.172f) * 9.26f), Color.Lerp(Color.white, Color.white, (0.277f - value) * 9.26f), value * 5f - 0.86f);
+					this._barColor = Color.Lerp(Color.Lerp(Color.white, Color.yellow, (value - 0.172f) * 9.26f), Color.Lerp(Color.white, Color.white, (0.277f - value) * 9.26f), value * 5f - 0.86f);
 					this.barRenderer.material = this._greenMaterial;
 				}
 			}
 			else if (value < 0.121f)
 			{
-				this._redColor = Color.Lerp(Color.Lerp(Color.white, Color.red, (0.121f - value) * 16.39f), Color.Lerp(Color.white, Color.red, (0.172f - value) * 11.62f), value * 10.3f - 1.25f);
+				this._barColor = Color.Lerp(Color.Lerp(Color.white, Color.red, (0.121f - value) * 16.39f), Color.Lerp(Color.white, Color.red, (0.172f - value) * 11.62f), value * 10.3f - 1.25f);
 				this.barRenderer.material = this._redMaterial;
 			}
 			else
 			{
-				this._redColor = Color.Lerp(Color.Lerp(Color.white, Color.red, (0.172f - value) * 11.62f), Color.Lerp(Color.white, Color.white, (0f - value) * 5.81f), 1f - value * 5.814f);
-				this.barRenderer.material = this._ornageMaterial;
+				this._barColor = Color.Lerp(Color.Lerp(Color.white, Color.red, (0.172f - value) * 11.62f), Color.Lerp(Color.white, Color.white, (0f - value) * 5.81f), 1f - value * 5.814f);
+				this.barRenderer.material = this._orangeMaterial;
 			}
 		}
-		this.rootBarRenderer.material.color = this._redColor;
+		this.rootBarRenderer.material.color = this._barColor;
 	}
 
 	private void RotateArms(float value)
@@ -353,11 +353,11 @@ public class CraneModel : MonoBehaviour
 
 	private Material _greenMaterial;
 
-	private Material _ornageMaterial;
+	private Material _orangeMaterial;
 
 	private Material _redMaterial;
 
-	private Color _redColor;
+	private Color _barColor;
 
 	private Action _gameOverAction;
 

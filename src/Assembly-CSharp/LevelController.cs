@@ -243,10 +243,7 @@ public class LevelController : MonoBehaviour
     {
         foreach (int i in IdentifiersForReset)
         {
-            FlightFinishSwipeScrollLocation fff =
-                ReferenceHub.FlightFinishScrollingAndSwipe.FlightFinishSwipeScrollLocations[i];
-
-            fff.Reset();
+            ReferenceHub.FlightFinishScrollingAndSwipe.FlightFinishSwipeScrollLocations[i].Reset();
         }
 
         IdentifiersForReset = new List<int>();
