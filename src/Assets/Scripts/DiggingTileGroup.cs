@@ -37,14 +37,14 @@ public class DiggingTileGroup : MonoBehaviour
 
     private void SaveTileState()
     {
-        List<string> nonCut = new List<string>();
+        List<string> cutTileNames = new List<string>();
 
         foreach (var item in tiles)
         {
             if (item.transform.parent.gameObject.activeSelf == false)
-                nonCut.Add(item.name);
+                cutTileNames.Add(item.name);
         }
 
-        GameSave.Save(GroupID, nonCut.ToArray());
+        GameSave.Save(GroupID, cutTileNames.ToArray());
     }
 }

@@ -73,9 +73,7 @@ public class HelicopterController : VehicleController
         Vector2 dir = input.Current;
         Vector3 inputVector = transform.InverseTransformVector(new Vector3(dir.x, 0, dir.y));
 
-        bool enterAreaH = Physics.Raycast(transform.position, -transform.up, out rHit, 100);
-
-        if (enterAreaH)
+        if (Physics.Raycast(transform.position, -transform.up, out rHit, 100))
         {
             height = Mathf.Lerp(height, rHit.distance, Time.fixedDeltaTime* 5);
             angle = Vector3.Angle(transform.forward, new Vector3(dir.x, 0, dir.y));
