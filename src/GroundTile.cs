@@ -82,15 +82,12 @@ public class GroundTile
 			yield return null;
 		}
 		callback();
-		yield break;
 	}
 
 	public void Init(GroundController groundController, int levelDay)
 	{
 		this._groundController = groundController;
-		LocationEnvironmentData outData;
-		this._groundController.GetLocationEnvironmentData(levelDay, out outData);
-		this._locationEnvironmentData = outData;
+		this._groundController.GetLocationEnvironmentData(levelDay, out this._locationEnvironmentData);
 		this._levelDay = levelDay;
 		this.UpdateBorders();
 		this.UpdateEnvironment();
@@ -98,9 +95,9 @@ public class GroundTile
 
 	private void UpdateBorders()
 	{
-		List<GroundTile> list = this.OverlapNeighbors();
+		List<GroundTile> neighbors = this.OverlapNeighbors();
 		this.InitDirectionsDictionary();
-		this.SortNeighbors(list);
+		this.SortNeighbors(neighbors);
 		this.SetBorders();
 		this.SetColumns();
 		this.SetFence();
@@ -110,9 +107,7 @@ public class GroundTile
 	{
 		Material groundMaterial;
 		List<GameObject> environmentDecor;
-		bool flag;
-		this._locationEnvironmentData.GetGroundData(out groundMaterial, out environmentDecor, out flag);
-		this._notRespond = flag;
+		this._locationEnvironmentData.GetGroundData(out groundMaterial, out environmentDecor, out this._notRespond);
 		this.SetEnvironment(groundMaterial, environmentDecor);
 	}
 
@@ -136,15 +131,15 @@ public class GroundTile
 
 	private void DestroyOldDecor(Action callback = null)
 	{
-		Transform transform = base.transform.Find(string.Format("Environment(X{0}-Z{1})", base.transform.position.x, base.transform.position.z));
-		GameObject gameObject = null;
-		if (transform != null)
+		Transform oldDecorTransform = base.transform.Find(string.Format("Environment(X{0}-Z{1})", base.transform.position.x, base.transform.position.z));
+		GameObject oldDecor = null;
+		if (oldDecorTransform != null)
 		{
-			gameObject = transform.gameObject;
+			oldDecor = oldDecorTransform.gameObject;
 		}
-		if (gameObject != null)
+		if (oldDecor != null)
 		{
-			UnityEngine.Object.Destroy(gameObject);
+			UnityEngine.Object.Destroy(oldDecor);
 		}
 		if (callback != null)
 		{
@@ -163,23 +158,23 @@ public class GroundTile
 		{
 			return;
 		}
-		GameObject gameObject = Instantiate(prefab);
-		gameObject.transform.position = base.transform.position;
-		gameObject.transform.SetParent(base.transform);
-		this._envDecor = gameObject;
-		gameObject.name = string.Format("Environment(X{0}-Z{1})", base.transform.position.x, base.transform.position.z);
-		gameObject.transform.localRotation = Quaternion.identity;
+		GameObject decor = Instantiate(prefab);
+		decor.transform.position = base.transform.position;
+		decor.transform.SetParent(base.transform);
+		this._envDecor = decor;
+		decor.name = string.Format("Environment(X{0}-Z{1})", base.transform.position.x, base.transform.position.z);
+		decor.transform.localRotation = Quaternion.identity;
 	}
 
 	private List<GroundTile> OverlapNeighbors()
 	{
 		List<GroundTile> neighbors = new List<GroundTile>();
-		Collider[] array = Physics.OverlapSphere(base.transform.position, 20f);
-		foreach (Collider x in array)
+		Collider[] colliders = Physics.OverlapSphere(base.transform.position, 20f);
+		foreach (Collider x in colliders)
 		{
 			GroundTile groundTile;
-			float num;
-			if (!x.gameObject.activeSelf || !x.gameObject.TryGetComponent<GroundTile>(out groundTile) || groundTile == this || this._day != groundTile._day || !this._groundController.TryGetDistance(base.transform.position, groundTile.transform.position, out num) || num >= 12f)
+			float distance;
+			if (!x.gameObject.activeSelf || !x.gameObject.TryGetComponent<GroundTile>(out groundTile) || groundTile == this || this._day != groundTile._day || !this._groundController.TryGetDistance(base.transform.position, groundTile.transform.position, out distance) || distance >= 12f)
 			{
 				continue;
 			}
@@ -220,8 +215,7 @@ public class GroundTile
 		{
 			foreach (KeyValuePair<NeighborPosition, Vector3> keyValuePair in this._allDirections)
 			{
-				bool flag = base.transform.position + keyValuePair.Value == neighbor.transform.position;
-				if (flag)
+				if (base.transform.position + keyValuePair.Value == neighbor.transform.position)
 				{
 					this._neighborsDictionary[keyValuePair.Key] = neighbor;
 					this._emptyDirections.Remove(keyValuePair.Key);
@@ -342,9 +336,9 @@ public class GroundTile
 	private void CreateBorder(Vector3 direction, GameObject prefab, Vector3 offset)
 	{
 		Vector3 position = base.transform.position;
-		GameObject gameObject = GameObject.Instantiate<GameObject>(prefab);
-		gameObject.transform.SetPositionAndRotation(position + offset, Quaternion.AngleAxis(Vector3.SignedAngle(Vector3.right, direction, Vector3.up), Vector3.up));
-		gameObject.transform.SetParent(base.transform);
+		GameObject border = GameObject.Instantiate<GameObject>(prefab);
+		border.transform.SetPositionAndRotation(position + offset, Quaternion.AngleAxis(Vector3.SignedAngle(Vector3.right, direction, Vector3.up), Vector3.up));
+		border.transform.SetParent(base.transform);
 	}
 
 	private void SetColumns()
@@ -388,23 +382,23 @@ public class GroundTile
 	private void CreateColumn(List<NeighborPosition> pos, Vector3 offset)
 	{
 		Vector3 position = base.transform.position;
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this._borderColumnPrefab);
+		GameObject column = UnityEngine.Object.Instantiate<GameObject>(this._borderColumnPrefab);
 		Vector3 direction = this._allDirections[pos[0]] + this._allDirections[pos[1]];
-		gameObject.transform.SetPositionAndRotation(position + offset + (Vector3.zero + ((pos[0] == NeighborPosition.left) ? new Vector3(0f, 0f, 7.45f) : new Vector3(0f, 0f, -7.45f))), Quaternion.AngleAxis(-Vector3.SignedAngle(Vector3.right, direction, Vector3.up), Vector3.up));
-		gameObject.transform.SetParent(base.transform);
+		column.transform.SetPositionAndRotation(position + offset + (Vector3.zero + ((pos[0] == NeighborPosition.left) ? new Vector3(0f, 0f, 7.45f) : new Vector3(0f, 0f, -7.45f))), Quaternion.AngleAxis(-Vector3.SignedAngle(Vector3.right, direction, Vector3.up), Vector3.up));
+		column.transform.SetParent(base.transform);
 	}
 
 	private void SetFence()
 	{
-		bool flag;
+		bool skipFence;
 		if (this._notRespond)
 		{
-			flag = true;
+			skipFence = true;
 		}
 		else
 		{
 			this._neighborsDictionary[NeighborPosition.none] = this;
-			flag = !this._neighborsDictionary.Values.Any(delegate(GroundTile n)
+			skipFence = !this._neighborsDictionary.Values.Any(delegate(GroundTile n)
 			{
 				if (n == null)
 				{
@@ -422,14 +416,14 @@ public class GroundTile
 				return result;
 			});
 		}
-		if (flag)
+		if (skipFence)
 		{
 			return;
 		}
-		GameObject gameObject = this._fencePrefabs[UnityEngine.Random.Range(0, this._fencePrefabs.Count)];
-		GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(gameObject);
-		gameObject2.transform.SetPositionAndRotation(base.transform.position, gameObject.transform.rotation);
-		gameObject2.transform.SetParent(base.transform);
+		GameObject fencePrefab = this._fencePrefabs[UnityEngine.Random.Range(0, this._fencePrefabs.Count)];
+		GameObject fence = UnityEngine.Object.Instantiate<GameObject>(fencePrefab);
+		fence.transform.SetPositionAndRotation(base.transform.position, fencePrefab.transform.rotation);
+		fence.transform.SetParent(base.transform);
 	}
 
 	public List<BorderItem> Create()

@@ -31,13 +31,13 @@ public class BorderCreationParameter : BorderItem
     {
         _tile.IsBorderItemCreated = true;
 
-        var obj = ObjectPool.Instance.GetGameObject(this._prefab, TilePosition, Quaternion.identity);
-        _item = obj;
-        obj.GetComponent<ItemBase>().directionToPlayer = _direction;
+        var border = ObjectPool.Instance.GetGameObject(this._prefab, TilePosition, Quaternion.identity);
+        _item = border;
+        border.GetComponent<ItemBase>().directionToPlayer = _direction;
 
-        ObjectPool.Instance.GetGameObject(ResourcePaths.BootsPrefab, obj.transform);
+        ObjectPool.Instance.GetGameObject(ResourcePaths.BootsPrefab, border.transform);
 
-        return obj;
+        return border;
     }
 }
 
@@ -56,12 +56,12 @@ public class ColumnCreationParameter : BorderItem
     public override GameObject Create()
     {
         _tile.IsBorderItemCreated = true;
-        var obj = ObjectPool.Instance.GetGameObject(this._prefab, TilePosition, Quaternion.Euler(0, _angle, 0));
-        _item = obj;
-        obj.GetComponent<ItemBase>().directionToPlayer = Vector3.zero;
+        var column = ObjectPool.Instance.GetGameObject(this._prefab, TilePosition, Quaternion.Euler(0, _angle, 0));
+        _item = column;
+        column.GetComponent<ItemBase>().directionToPlayer = Vector3.zero;
 
-        ObjectPool.Instance.GetGameObject(ResourcePaths.BootsPrefab, obj.transform);
+        ObjectPool.Instance.GetGameObject(ResourcePaths.BootsPrefab, column.transform);
 
-        return obj;
+        return column;
     }
 }

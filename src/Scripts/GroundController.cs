@@ -135,29 +135,28 @@ public class GroundController : MonoBehaviour
 
         for (var index = 0; index < _generatable.Count; index++)
         {
-            var pair =  _generatable[index];
+            var item =  _generatable[index];
 
-            if (pair == null || pair.Tile == null) continue;
+            if (item == null || item.Tile == null) continue;
 
-            if (pair.Tile.level > 3)
+            if (item.Tile.level > 3)
             {
-                if (Mathf.Abs(pair.Tile.level - 3) == 1)
+                if (Mathf.Abs(item.Tile.level - 3) == 1)
                 {
-                    if (Random.Range(0, 2) == 0) Create(pair);
+                    if (Random.Range(0, 2) == 0) Create(item);
                 }
                 else
                 {
-                    if (Random.Range(0, 4) == 0) Create(pair);
+                    if (Random.Range(0, 4) == 0) Create(item);
                 }
             }
             else
             {
-                if (Random.Range(0, 8) == 0) Create(pair);
+                if (Random.Range(0, 8) == 0) Create(item);
             }
         }
 
-        var list = _defaults.FindAll(x => x != null);
-        foreach (var defaultColumn in list)
+        foreach (var defaultColumn in _defaults.FindAll(x => x != null))
         {
             if (defaultColumn.Tile != null) Create(defaultColumn);
         }

@@ -46,15 +46,15 @@ public class LocationSettings : MonoBehaviour
 
         _environmentData = index == 1? MenuLocation.Instance.GetLocationSettings().GetEnvironmnentData("stage1") : MenuLocation.Instance.GetLocationSettings().GetEnvironmnentData("stage2");
 
-        int i = MenuLocation.Instance.config.GetStageIndex(MenuLocation.Instance.config.GetActiveStage());
+        int activeStageIndex = MenuLocation.Instance.config.GetStageIndex(MenuLocation.Instance.config.GetActiveStage());
 
-        this.enabled = index < i + 1;
-        foreach (var obj in _environmentData.EnvironmentDecors)
+        this.enabled = index < activeStageIndex + 1;
+        foreach (var decor in _environmentData.EnvironmentDecors)
         {
-            if (obj == null)
+            if (decor == null)
                 continue;
 
-            obj.SetActive(this.enabled);
+            decor.SetActive(this.enabled);
         }
         if (!this.enabled)
         {
