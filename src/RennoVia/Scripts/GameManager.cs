@@ -55,11 +55,11 @@ public class GameManager : MonoBehaviour
 
     private void Load()
     {
-        int l = 0;
+        int level = 0;
 
         if (PlayerPrefs.HasKey("level"))
         {
-            l = PlayerPrefs.GetInt("level");
+            level = PlayerPrefs.GetInt("level");
         }
         else
         {
@@ -69,22 +69,22 @@ public class GameManager : MonoBehaviour
         LevelName levelName;
         LevelState levelState;
 
-        if (l >= 51)
+        if (level >= 51)
         {
             levelName = (LevelName)UnityEngine.Random.Range( 51,54 );
             levelState = (LevelState)UnityEngine.Random.Range(0, 2);
         }
         else
         {
-            if( l >= 50)
+            if( level >= 50)
             {
-                levelName = (LevelName)(54 + (l - 50) % 15);
+                levelName = (LevelName)(54 + (level - 50) % 15);
             }
             else
             {
-                levelName = (LevelName)l;
+                levelName = (LevelName)level;
             }
-            levelState = (LevelState)(l%2);
+            levelState = (LevelState)(level%2);
         }
 
         LevelManager.Instance.Init(levelName, levelState);
@@ -140,20 +140,20 @@ public class GameManager : MonoBehaviour
 
     public void LoadLevelCallback()
     {
-        int l = 0;
+        int level = 0;
 
         if (PlayerPrefs.HasKey("level"))
         {
-            l = PlayerPrefs.GetInt("level");
+            level = PlayerPrefs.GetInt("level");
         }
         else
         {
             PlayerPrefs.SetInt("level", 0);
         }
 
-        l++;
+        level++;
 
-        PlayerPrefs.SetInt("level", l);
+        PlayerPrefs.SetInt("level", level);
 
         SceneManager.LoadScene("SampleScene");
     }

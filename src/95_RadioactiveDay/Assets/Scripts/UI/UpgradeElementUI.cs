@@ -57,9 +57,7 @@ public class UpgradeElementUI : MonoBehaviour
         {
             if (!lastUpgrade)
             {
-                var moneyValue = Convert.ToInt32(price);
-
-                txtMoney.text = moneyValue.ToString();
+                txtMoney.text = Convert.ToInt32(price).ToString();
             }   
             else
             {

@@ -9,8 +9,8 @@ public class ShredderZone : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        var o = Cache.Get<ICollectable>(other.gameObject);
-        if (o != null)
+        var collectable = Cache.Get<ICollectable>(other.gameObject);
+        if (collectable != null)
         {
             Signals.Get<CollectableInShredderSignal>().AddListener(pressDropPoint.Enable);
             Signals.Get<PressCubiesSignal>().AddListener(shredder.AddCollactableQueue);
@@ -20,8 +20,8 @@ public class ShredderZone : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        var o = Cache.Get<ICollectable>(other.gameObject);
-        if (o != null)
+        var collectable = Cache.Get<ICollectable>(other.gameObject);
+        if (collectable != null)
         {
             Signals.Get<CollectableInShredderSignal>().RemoveListener(pressDropPoint.Enable);
             Signals.Get<PressCubiesSignal>().RemoveListener(shredder.AddCollactableQueue);

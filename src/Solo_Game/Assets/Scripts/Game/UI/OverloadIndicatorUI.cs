@@ -31,8 +31,7 @@ public class OverloadIndicatorUI : IndicatorUI
     private void SetTimerText(int sec)
     {
         timerSec = sec;
-        System.TimeSpan t = System.TimeSpan.FromSeconds(sec);
-        timerText.text = t.ToString(@"m\:ss");
+        timerText.text = System.TimeSpan.FromSeconds(sec).ToString(@"m\:ss");
     }
 
     private void StartTimer(System.Action callback)

@@ -245,15 +245,15 @@ public class SceneLoadingPanel : UIPanel
 
     private void UpdateBar(float value)
     {
-        int day = Mathf.CeilToInt((value - 1)/8f * 100);
+        int percent = Mathf.CeilToInt((value - 1)/8f * 100);
 
-        if (day == 0)
+        if (percent == 0)
             progressBar.transform.DOScale(Vector3.one, 0.4f).SetEase(Ease.OutBack);
-        else if (day >= 100)
+        else if (percent >= 100)
             progressBar.transform.DOScale(Vector3.zero, 0.4f).SetEase(Ease.OutBack);
 
         loadingText.transform.localPosition = new Vector3(Mathf.Clamp(barFill.transform.parent.localScale.x * barFill.GetComponent<RectTransform>().rect.width * barFill.fillAmount - OffsetX, -BarWidth / 2 + OffsetX, BarWidth / 2 - OffsetX), loadingText.transform.localPosition.y);
-        loadingText.text = $"Initializing {day}%";
+        loadingText.text = $"Initializing {percent}%";
     }
 
     private void ForceUpdateBar(float value)
