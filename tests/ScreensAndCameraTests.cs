@@ -19,6 +19,8 @@ public class ScreensAndCameraTests
     public void ShowingAPanelLeavesOnlyThatPanelActiveAndVisible()
     {
         TestScene.LoadFirst();
+        UIManager.Instance.ShowUpgradePanel();
+        EngineHost.Run(0.5f);
 
         UIManager.Instance.ShowDayCompletePanel();
         EngineHost.Run(1f);

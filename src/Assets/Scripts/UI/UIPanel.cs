@@ -13,8 +13,12 @@ public abstract class UIPanel : MonoBehaviour
 
     public virtual void Show(bool force = false)
     {
+        if (Active)
+        {
+            DOTween.Kill(canvasGroup);
+        }
+
         gameObject.SetActive(true);
-        DOTween.Kill(canvasGroup);
 
         if (!force)
         {
